@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Base type for data passed to a stage's launch and create steps.
+/// </summary>
+public abstract class CUIArgument
+{
+}

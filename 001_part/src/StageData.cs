@@ -1,0 +1,28 @@
+/// <summary>
+/// 紀錄切換場景
+/// </summary>
+public class StageData
+{
+	private CGameApp.Stage m_Stage;
+	private CUIArgument m_Argument;
+
+	public StageData( CGameApp.Stage stage1,  CUIArgument argu1 )
+	{
+		m_Stage = stage1;
+		m_Argument = argu1;
+	}
+
+	public CGameApp.Stage stage
+	{
+		get {
+			return m_Stage;
+		}
+	}
+
+	public CUIArgument argument
+	{
+		get {
+			return m_Argument;
+		}
+	}
+}
