@@ -274,7 +274,7 @@ public class ShopItemEx : ShopItem
 [System.Serializable]
 public class ShopTableItem : ShopItemEx
 {
-    public eUICategory m_UICategory;
+    public UIShopCategory m_UICategory;
     public bool m_Enabled = true;
 }
 

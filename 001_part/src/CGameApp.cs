@@ -686,17 +686,17 @@ public class CGameApp : MonoBehaviour
 		Dictionary<string, string> param = new Dictionary<string, string>();
 		param["type"] = type.ToString();
 		switch (type) {
-		case eSellUnitType.DIAMOND:
+		case eSellUnitType.Diamond:
 			param["diamond_num"] = argu.ToString();
 			break;
-		case eSellUnitType.WEAPON:
+		case eSellUnitType.Weapon:
 			//不使用
 			param["weapon_id"] = argu.ToString();
 			break;
-		case eSellUnitType.ADFREE:
+		case eSellUnitType.AdFree:
 			//不使用
 			break;
-		case eSellUnitType.LIMIT:
+		case eSellUnitType.Loto:
 			param["diamond_num"] = argu.ToString();
 			break;
 		}
@@ -706,7 +706,7 @@ public class CGameApp : MonoBehaviour
 	private int m_DiamondNum = 0;
 	public void _OnBuy(CIAPSellUnit unit, bool isRestore) {
 		string text = CGlobal.GetStringValue("thank_purchase");
-		if (unit.Type == eSellUnitType.DIAMOND) {
+		if (unit.Type == eSellUnitType.Diamond) {
 			// Diamonds are credited even for restores, while the thank-you dialog, sound and
 			// ad-free log are skipped for restores.
 			gameinfo.IAPDiamond += unit.Amount;
@@ -719,7 +719,7 @@ public class CGameApp : MonoBehaviour
 
 			FlurryShopLog(unit.Type, m_DiamondNum);
 		}
-		else if (unit.Type == eSellUnitType.ADFREE) {
+		else if (unit.Type == eSellUnitType.AdFree) {
 			gameinfo.AdFree = true;
 			if (m_AD != null) {
 				m_AD.Destroy();

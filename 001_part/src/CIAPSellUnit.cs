@@ -44,7 +44,7 @@ public class CIAPSellUnit{
 		get { return m_Name; }
 	}
 
-	private eSellUnitType m_Type = eSellUnitType.YUMMY;
+	private eSellUnitType m_Type = eSellUnitType.Diamond;
 	private int m_Amount = 0;
 	private float m_Price = 0f;
 	private string m_IAPName;

@@ -182,7 +182,7 @@ public class CUIStageIAP : CUIStage
 		
 		switch( info.m_Type )
 		{
-		case eSellUnitType.Lottery:
+		case eSellUnitType.Loto:
 			// Its second line is filled by the countdown, so m_String2 is not applied to Lottery
 			// items.
 			m_NeedUpdateComp = obj;
@@ -204,7 +204,7 @@ public class CUIStageIAP : CUIStage
 			
 			break;
 			
-		case eSellUnitType.WeaponPreview:
+		case eSellUnitType.WeaponHint:
 			{
 				WeaponInfo weaponinfo;
 				if ( CGlobal.WeaponTable.TryGetValue( info.m_ItemID , out weaponinfo ) )
@@ -225,7 +225,7 @@ public class CUIStageIAP : CUIStage
 		// Weapon items take their sprite from the weapon table, and every other type takes it from
 		// m_MainImage.
 		if ( info.m_Type != eSellUnitType.Weapon
-		    && info.m_Type != eSellUnitType.WeaponPreview )
+		    && info.m_Type != eSellUnitType.WeaponHint )
 		{
 			obj.m_MainImg.spriteName = info.m_MainImage;
 			obj.m_MainImg.MakePixelPerfect();
@@ -252,7 +252,7 @@ public class CUIStageIAP : CUIStage
 			obj.m_CenterStr1.text = string.Empty;
 		}
 		
-		if ( !string.IsNullOrEmpty( info.m_String2 ) && info.m_Type != eSellUnitType.Lottery )
+		if ( !string.IsNullOrEmpty( info.m_String2 ) && info.m_Type != eSellUnitType.Loto )
 		{
 			obj.m_CenterStr2.text = CGlobal.GetStringValue(info.m_String2);
 		}
@@ -307,7 +307,7 @@ public class CUIStageIAP : CUIStage
 			
 			UpdateWeaponButton( obj , bGets );
 		}
-		else if ( info.m_Type == eSellUnitType.WeaponPreview )
+		else if ( info.m_Type == eSellUnitType.WeaponHint )
 		{
 			obj.m_BottomImg.spriteName = "ui_shop_06";
 			obj.m_BottomImg.MakePixelPerfect();
@@ -315,7 +315,7 @@ public class CUIStageIAP : CUIStage
 			obj.m_BtLabel1.gameObject.SetActive(false);
 			obj.m_BtLabel2.gameObject.SetActive(false);
 		}
-		else if ( info.m_Type == eSellUnitType.ADFree )
+		else if ( info.m_Type == eSellUnitType.AdFree )
 		{
 			if ( CGameApp.App.gameinfo.AdFree )
 			{
@@ -366,7 +366,7 @@ public class CUIStageIAP : CUIStage
 	{
 		switch( info.m_Type )
 		{
-		case eSellUnitType.Lottery:
+		case eSellUnitType.Loto:
 			
 			OnClickLotoBt();
 			break;
@@ -386,7 +386,7 @@ public class CUIStageIAP : CUIStage
 			OnClickWeaponBt( info , comp );
 			break;
 			
-		case eSellUnitType.ADFree:
+		case eSellUnitType.AdFree:
 			if ( !CGameApp.App.gameinfo.AdFree && !string.IsNullOrEmpty(info.IAPName) && !IsWaiting() )
 			{
 				CIAP.Inst.Buy(info.IAPName , info.m_Rebuyable);
@@ -410,7 +410,7 @@ public class CUIStageIAP : CUIStage
 				
 				foreach( IAPItemComponent iap in m_IAPItems )
 				{
-					if ( iap.info.m_Type == eSellUnitType.ADFree )
+					if ( iap.info.m_Type == eSellUnitType.AdFree )
 					{
 						iap.m_Bt.gameObject.SetActive(false);
 						iap.m_BtLabel1.gameObject.SetActive(false);
@@ -464,7 +464,7 @@ public class CUIStageIAP : CUIStage
 		CGameApp.App.gameinfo.Save();
 		UpdateUIValue(eUIAttrComponentType.Diamond);
 		
-		CGameApp.App.FlurryShopLog( eSellUnitType.Lottery , iValue );
+		CGameApp.App.FlurryShopLog( eSellUnitType.Loto , iValue );
 
 		CDialogSet ds2 = new CDialogSet( CDialogSet.eType.OK );
 		ds2.Text = string.Format( CGlobal.GetStringValue("loto_get") , iValue );

@@ -329,7 +329,7 @@ public class CGameInfo : CSaveFile
         _Save("game.dat");
     }
 
-    private bool _Save(string filename)
+    protected override bool _Save(string filename)
     {
         // FileMode.Create truncates any existing save. Layout: header, int32 length, then that
         // many encrypted bytes.
@@ -358,7 +358,7 @@ public class CGameInfo : CSaveFile
         return true;
     }
 
-    private bool _Load(string filename)
+    protected override bool _Load(string filename)
     {
         FileStream fs = new FileStream(Application.persistentDataPath + "/" + filename, FileMode.Open, FileAccess.Read);
         BinaryReader br = new BinaryReader(fs);

@@ -1,0 +1,50 @@
+// Stand-in for UnityEngine.Object: the base of every engine object. A destroyed object compares
+// equal to null and converts to false, as in Unity.
+namespace UnityEngine
+{
+    public class Object
+    {
+        string m_Name = string.Empty;
+        internal bool m_Destroyed;
+
+        public string name
+        {
+            get { return m_Name; }
+            set { m_Name = value; }
+        }
+
+        public static bool operator ==(Object a, Object b)
+        {
+            bool aNull = ReferenceEquals(a, null) || a.m_Destroyed;
+            bool bNull = ReferenceEquals(b, null) || b.m_Destroyed;
+            if (aNull || bNull)
+                return aNull && bNull;
+            return ReferenceEquals(a, b);
+        }
+
+        public static bool operator !=(Object a, Object b)
+        {
+            return !(a == b);
+        }
+
+        public static implicit operator bool(Object o)
+        {
+            return !ReferenceEquals(o, null) && !o.m_Destroyed;
+        }
+
+        public override bool Equals(object o)
+        {
+            return this == (o as Object);
+        }
+
+        public override int GetHashCode()
+        {
+            return base.GetHashCode();
+        }
+
+        public override string ToString()
+        {
+            return m_Name;
+        }
+    }
+}
