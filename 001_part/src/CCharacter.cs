@@ -300,7 +300,7 @@ public class CCharacter
 	/// least one clip with one frame, because its collection comes from the first frame. Without
 	/// sprite loading nothing is loaded, no shadow is made, and 0 is returned.
 	/// </summary>
-	public int Init( string sName, int iLineNum )
+	public int Init( string sName, int iLineNum = 0 )
 	{
 		m_RootGameObject = new GameObject(sName);
 		m_GameObject = new GameObject(sName);
@@ -863,7 +863,7 @@ public class CCharacter
 	/// empty name returns -1. x and y are world coordinates, and z is forced to the sfx layer of
 	/// the current line. Parenting to the root makes it follow the character.
 	/// </summary>
-	public int PlaySfx(int ID, string name, float x, float y, float sec, bool bScaleAsRow, bool bAutoDel)
+	public int PlaySfx(int ID, string name, float x, float y, float sec = 0, bool bScaleAsRow = true, bool bAutoDel = true)
 	{
 		if (string.IsNullOrEmpty(name))
 		{

@@ -132,7 +132,7 @@ class CGameStage : MonoBehaviour
         }
     }
 
-    public void InsertFlyItem(CFlyItem item, float delaytime)
+    public void InsertFlyItem(CFlyItem item, float delaytime = 0)
     {
         m_FlyItemSystem.Insert(item, delaytime);
     }

@@ -66,7 +66,7 @@ public class CGameUI : CGameUIBase
 		else
 		{
 #if UNITY_IPHONE
-			string url = CGlobal.ConfigTable.URL_Comment_IOS;
+			string url = CGlobal.ConfigTable.URL_Comment_iOS;
 #else
 			string url = CGlobal.ConfigTable.URL_Comment_Android;
 #endif
@@ -84,7 +84,7 @@ public class CGameUI : CGameUIBase
 	static void _OnCommentOK(CDialogHandler handler)
 	{
 #if UNITY_IPHONE
-		string url = CGlobal.ConfigTable.URL_Comment_IOS;
+		string url = CGlobal.ConfigTable.URL_Comment_iOS;
 #else
 		string url = CGlobal.ConfigTable.URL_Comment_Android;
 #endif

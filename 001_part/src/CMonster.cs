@@ -190,7 +190,7 @@ public class CMonster : CCharacter
         // Past x 150 a monster still in its normal state has escaped: the board is dropped first,
         // and below x 120 it fades out. Calm monsters never start fleeing, since State must be
         // None.
-        if (transform.position.x < 150.0f && m_FleeMode == eFleeMode.None && m_Attr.State == CMobFightAttr.eMobState.None)
+        if (transform.position.x < 150.0f && m_FleeMode == eFleeMode.None && m_Attr.State == CMobFightAttr.eMobState.Normal)
         {
             m_FleeMode = eFleeMode.Succeed;
             _OnFlee(m_FleeMode);
@@ -214,7 +214,7 @@ public class CMonster : CCharacter
             // Bosses, monsters without angry mode (Hint spawns) and calm monsters never turn
             // angry. The check runs three times a second, so the crossing is noticed up to a third
             // of a second late.
-            if (scene.EnabledAngryLine && !m_Attr.DataEntry.m_Boss && m_Attr.HaveAngryMode && m_Attr.State == CMobFightAttr.eMobState.None)
+            if (scene.EnabledAngryLine && !m_Attr.DataEntry.m_Boss && m_Attr.HaveAngryMode && m_Attr.State == CMobFightAttr.eMobState.Normal)
             {
                 if (transform.position.x <= scene.AngryLinePos)
                 {
@@ -351,7 +351,7 @@ public class CMonster : CCharacter
         // Safe it dies. Surplus damage is not carried into the Safe state.
         if (m_Attr.HP <= 0)
         {
-            if (m_Attr.State == CMobFightAttr.eMobState.None)
+            if (m_Attr.State == CMobFightAttr.eMobState.Normal)
             {
                 string sfx = CGlobal.GameInfoTable.m_MobTurnSafeSfx;
                 CGameStage.Inst.PlaySfx(sfx, transform.position.x, transform.position.y + m_SfxYOffset * Scale, LineNum, 0.0f, 0.0f, Scale);

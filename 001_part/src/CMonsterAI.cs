@@ -48,3 +48,19 @@ public class CMonsterAI_Basic1 : CMonsterAI_Basic
 	override public float MobMoveYMin{ get { return CGlobal.m_MobMoveYMin; } }
 	override public float MobMoveYMax{ get { return CGlobal.m_MobMoveYMax; } }
 }
+
+/// <summary>
+/// Steers one monster; Update runs once per frame with the frame time. While PauseTime is
+/// positive the AI gives no move orders.
+/// </summary>
+public abstract class CMonsterAI
+{
+	protected float m_PauseTime = 0.0f;
+
+	public float PauseTime
+	{
+		set { m_PauseTime = value; }
+	}
+
+	public abstract void Update(float dt);
+}

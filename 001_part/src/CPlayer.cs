@@ -34,11 +34,11 @@ public class CPlayer:CCharacter
                 }
                 
                 
-                // A looping fire sound is started once per attack and shares the background
+                // A looping fire sound is started once per attack and shares the weapon
                 // channel, so it is skipped if something is already playing there.
-                if(Attr.CWeapon.m_FireSoundLoop&&!CGameApp.App.IsSoundPlaying(CBGMList.eSOUNDCHANNEL.eSC_BACKGROUND_SOUND))
+                if(Attr.CWeapon.m_FireSoundLoop&&!CGameApp.App.IsSoundPlaying(CBGMList.eSOUNDCHANNEL.WEAPON))
                 {
-                    CGameApp.App.PlaySound(CBGMList.eSOUNDCHANNEL.eSC_BACKGROUND_SOUND,Attr.CWeapon.m_FireSound,true);
+                    CGameApp.App.PlaySound(CBGMList.eSOUNDCHANNEL.WEAPON,Attr.CWeapon.m_FireSound,true);
                 }
                 
             }
@@ -54,9 +54,9 @@ public class CPlayer:CCharacter
                 
                 
                 
-                if(Attr.CWeapon.m_FireSoundLoop&&CGameApp.App.IsSoundPlaying(CBGMList.eSOUNDCHANNEL.eSC_BACKGROUND_SOUND))
+                if(Attr.CWeapon.m_FireSoundLoop&&CGameApp.App.IsSoundPlaying(CBGMList.eSOUNDCHANNEL.WEAPON))
                 {
-                    CGameApp.App.StopSound(CBGMList.eSOUNDCHANNEL.eSC_BACKGROUND_SOUND);
+                    CGameApp.App.StopSound(CBGMList.eSOUNDCHANNEL.WEAPON);
                 }
                 
                 
@@ -188,9 +188,9 @@ public class CPlayer:CCharacter
             // playing with the new weapon.
             if(Attr.CWeapon!=null&&Attr.CWeapon.m_FireSoundLoop)
             {   
-                if(CGameApp.App.IsSoundPlaying(CBGMList.eSOUNDCHANNEL.eSC_BACKGROUND_SOUND))
+                if(CGameApp.App.IsSoundPlaying(CBGMList.eSOUNDCHANNEL.WEAPON))
                 {
-                    CGameApp.App.StopSound(CBGMList.eSOUNDCHANNEL.eSC_BACKGROUND_SOUND);
+                    CGameApp.App.StopSound(CBGMList.eSOUNDCHANNEL.WEAPON);
                 }
             }
             m_Attr.CWeapon=winfo;
@@ -218,7 +218,7 @@ public class CPlayer:CCharacter
             // Restarts the loop for the new weapon if the trigger is still held.
             if(Attr.CWeapon.m_FireSoundLoop&&Attacking)
             {
-                CGameApp.App.PlaySound(CBGMList.eSOUNDCHANNEL.eSC_BACKGROUND_SOUND,Attr.CWeapon.m_FireSound,true);
+                CGameApp.App.PlaySound(CBGMList.eSOUNDCHANNEL.WEAPON,Attr.CWeapon.m_FireSound,true);
             }
             
         }
@@ -335,7 +335,7 @@ public class CPlayer:CCharacter
             // Looping weapons play their sound from the Attacking setter instead of once per shot.
             if(!Attr.CWeapon.m_FireSoundLoop)
             {
-                CGameApp.App.PlaySound(CBGMList.eSOUNDCHANNEL.eSC_BACKGROUND_SOUND,Attr.CWeapon.m_FireSound,false);
+                CGameApp.App.PlaySound(CBGMList.eSOUNDCHANNEL.WEAPON,Attr.CWeapon.m_FireSound,false);
             }   
             GoNextAccuracyOrder();
         }

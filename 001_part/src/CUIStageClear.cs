@@ -63,7 +63,7 @@ public class CUIStageClear : CUIStage
 	/// </summary>
 	protected	override	void	_OnEnter()
 	{
-		CGameStage.Inst.Pause ((int)CGameStage.ePauseMask.CLEAR, true);
+		CGameStage.Inst.Pause ((int)CGameStage.ePauseType.SHOW_CLEAR_UI, true);
 	}
 	
 	protected	override	void	_OnLeave()
@@ -71,9 +71,9 @@ public class CUIStageClear : CUIStage
 		// Checked because the game stage may already be gone when this screen closes.
 		if (CGameStage.Inst)
 		{
-			CGameStage.Inst.Pause((int)CGameStage.ePauseMask.CLEAR, false);
+			CGameStage.Inst.Pause((int)CGameStage.ePauseType.SHOW_CLEAR_UI, false);
 		}
-		CGameApp.App.StopSound(CBGMList.eSOUNDCHANNEL.NUMBER_ROLLING);
+		CGameApp.App.StopSound(CBGMList.eSOUNDCHANNEL.UI);
 	}
 	
 	protected	override	void	_OnCreate(GameObject hud, CUIArgument argu)
@@ -86,7 +86,7 @@ public class CUIStageClear : CUIStage
 		m_Comp.ShowNextReward(false);
 		m_Comp.ShowBestScore(false);
 
-		SetFullScreenSize(m_Comp.m_Black);
+		CGameUIBase.SetFullScreenSize(m_Comp.m_Black);
 
 		SetButtonMessage(m_Comp.m_MainMenu, hud, "OnMainMenu");
 		SetButtonMessage(m_Comp.m_Share, hud, "OnFacebookShare");
@@ -198,15 +198,15 @@ public class CUIStageClear : CUIStage
 		// The looping rolling sound is started or stopped only when the wanted state differs from
 		// what is playing, so it is not restarted every frame.
 		bool playSound = _IsNeedPlayRollingSound();
-		if (playSound != CGameApp.App.IsSoundPlaying(CBGMList.eSOUNDCHANNEL.NUMBER_ROLLING))
+		if (playSound != CGameApp.App.IsSoundPlaying(CBGMList.eSOUNDCHANNEL.UI))
 		{
 			if (playSound)
 			{
-				CGameApp.App.PlaySound(CBGMList.eSOUNDCHANNEL.NUMBER_ROLLING, CGlobal.GameInfoTable.m_UIClearNumRollingSound, true);
+				CGameApp.App.PlaySound(CBGMList.eSOUNDCHANNEL.UI, CGlobal.GameInfoTable.m_UIClearNumRollingSound, true);
 			}
 			else
 			{
-				CGameApp.App.StopSound(CBGMList.eSOUNDCHANNEL.NUMBER_ROLLING);
+				CGameApp.App.StopSound(CBGMList.eSOUNDCHANNEL.UI);
 			}
 		}
 	}
@@ -219,7 +219,7 @@ public class CUIStageClear : CUIStage
 				continue;
 			m_ScoreRolling[i].Finish();
 		}
-		CGameApp.App.StopSound(CBGMList.eSOUNDCHANNEL.NUMBER_ROLLING);
+		CGameApp.App.StopSound(CBGMList.eSOUNDCHANNEL.UI);
 	}
 	
 	private bool _IsNeedPlayRollingSound()

@@ -13,7 +13,7 @@ public class CUIStageOption : CUIStage
 	{
 		//Stop
 		if ( CGameStage.Inst != null)
-			CGameStage.Inst.Pause( CGameStage.PauseSource.Option , true );
+			CGameStage.Inst.Pause( (int)CGameStage.ePauseType.OPTION_UI , true );
 	}
 	
 	protected override void _OnCreate(GameObject hud,CUIArgument argu)
@@ -49,7 +49,7 @@ public class CUIStageOption : CUIStage
 	protected override void _OnLeave()
 	{
 		if ( CGameStage.Inst != null)
-			CGameStage.Inst.Pause( CGameStage.PauseSource.Option , false );
+			CGameStage.Inst.Pause( (int)CGameStage.ePauseType.OPTION_UI , false );
 	}
 	
 	protected override void _Update()

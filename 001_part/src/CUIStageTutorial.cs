@@ -17,7 +17,7 @@ public class CUIStageTutorial : CUIStage
 	{
 		// Must be matched by the unpause in _OnLeave with the same reason, or the game stays
 		// paused.
-		CGameStage.Inst.Pause( GAME_LAYER.PAUSE_REASON_GENERAL, true );
+		CGameStage.Inst.Pause( (int)CGameStage.ePauseType.TUTORIAL_UI, true );
 	}
 	protected override void _OnCreate(GameObject hud, CUIArgument argu)
 	{
@@ -39,7 +39,7 @@ public class CUIStageTutorial : CUIStage
 
 	protected override void _OnLeave ()
 	{
-		CGameStage.Inst.Pause( GAME_LAYER.PAUSE_REASON_GENERAL, false );
+		CGameStage.Inst.Pause( (int)CGameStage.ePauseType.TUTORIAL_UI, false );
 	}
 
 	protected override void _Update ()

@@ -29,16 +29,22 @@ namespace UnityEngine
         static void Write(LogType type, object message)
         {
             string text = message == null ? "Null" : message.ToString();
+            s_InLog = true;
             string prefix = type == LogType.Log ? "" : type.ToString().ToUpperInvariant() + ": ";
             Console.WriteLine(prefix + text);
             Application.LogCallback callback = Application.s_LogCallback;
             if (callback != null)
                 callback(text, type == LogType.Log ? string.Empty : Environment.StackTrace, type);
+            s_InLog = false;
         }
+
+        /// <summary>True while a Debug.Log reaches the log callback, so the console prints it once.</summary>
+        [ThreadStatic] internal static bool s_InLog;
 
         public static void Log(object message) { Write(LogType.Log, message); }
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
         public static void LogError(object message) { Write(LogType.Error, message); }
+        public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
         public static void DebugBreak() { }
     }
 

@@ -2,7 +2,7 @@
 // equal to null and converts to false, as in Unity.
 namespace UnityEngine
 {
-    public class Object
+    public partial class Object
     {
         string m_Name = string.Empty;
         internal bool m_Destroyed;
