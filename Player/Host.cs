@@ -22,6 +22,8 @@ public static class Host
     {
         EngineLoop.Reset();
         CUniverse.DeInit();
+        DebugConsole.IsOpen = false;
+        tk2dAnimatedSprite.g_paused = false;
         Application.platform = RuntimePlatform.Android;
         Application.isQuitting = false;
         Screen.width = 960;

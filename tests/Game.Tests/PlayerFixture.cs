@@ -28,6 +28,32 @@ public abstract class PlayerFixture : IDisposable
         Host.Frames(1);
     }
 
+    /// <summary>Starts the game and goes through the logo and the opening to the start menu.</summary>
+    protected void StartToMenu()
+    {
+        StartGame();
+        Run("frames 190", "click UIOpening/Click", "frames 40");
+    }
+
+    /// <summary>Writes a save file with the game's own code before the game starts.</summary>
+    protected void WriteSave(System.Action<CGameInfo> fill)
+    {
+        Directory.CreateDirectory(SaveFolder);
+        UnityEngine.Application.persistentDataPath = SaveFolder;
+        CGameInfo info = new CGameInfo();
+        info.Weapons.Add(1);
+        info.DefaultWeapon = 1;
+        fill(info);
+        info.Save();
+    }
+
+    protected CGameInfo ReadSave()
+    {
+        CGameInfo info = new CGameInfo();
+        info.Init();
+        return info;
+    }
+
     /// <summary>Runs Player commands and returns what was printed meanwhile.</summary>
     protected string Run(params string[] lines)
     {
