@@ -39,7 +39,7 @@ public class CShake
 		m_TimeCount -= Time.deltaTime;
 		if (m_TimeCount <= 0.0f)
 		{
-			StopShake();
+			m_Target.transform.localPosition = m_OriginPos;
 			return;
 		}
 		m_Target.transform.localPosition = m_OriginPos + new Vector3(Random.Range(-m_Range, m_Range), Random.Range(-m_Range, m_Range), 0);

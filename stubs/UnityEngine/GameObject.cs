@@ -90,7 +90,6 @@ namespace UnityEngine
         internal void Attach(Component component)
         {
             component.m_GameObject = this;
-            component.name = name;
             m_Components.Add(component);
         }
 

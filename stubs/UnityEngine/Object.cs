@@ -7,10 +7,20 @@ namespace UnityEngine
         string m_Name = string.Empty;
         internal bool m_Destroyed;
 
+        /// <summary>A component's name is its object's name.</summary>
         public string name
         {
-            get { return m_Name; }
-            set { m_Name = value; }
+            get
+            {
+                Component c = this as Component;
+                return c != null && c.m_GameObject != null ? c.m_GameObject.name : m_Name;
+            }
+            set
+            {
+                Component c = this as Component;
+                if (c != null && c.m_GameObject != null) c.m_GameObject.name = value;
+                else m_Name = value;
+            }
         }
 
         public static bool operator ==(Object a, Object b)
