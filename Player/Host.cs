@@ -2,7 +2,8 @@
 // save folder, the objects the game's scene holds, the frame loop, and the commands read from
 // standard input, one a line:
 //   frames N            run N frames (1/60 s each)
-//   click PATH          an NGUI click on the object at PATH, such as UIStart/StartBt1
+//   click PATH          an NGUI click on the object at PATH, such as UIStart/StartBt1; name[i]
+//                       in a path picks the i-th active object of that name (from 0)
 //   press PATH          an NGUI press on it; release PATH lets it go
 //   touch N X Y         finger N goes down, or moves, at screen point X Y; lift N lifts it
 //   key NAME            the key is down for one frame (Escape, Z, W, S)
@@ -55,6 +56,19 @@ public static class Host
     /// <summary>Runs one command; false once the game or the command has quit.</summary>
     public static bool Run(string line)
     {
+        try
+        {
+            return RunCommand(line);
+        }
+        catch (Exception e)
+        {
+            Debug.LogException(e);
+            return !Application.isQuitting;
+        }
+    }
+
+    static bool RunCommand(string line)
+    {
         string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return !Application.isQuitting;
         string arg = words.Length > 1 ? words[1].Trim() : string.Empty;
@@ -66,7 +80,7 @@ public static class Host
             case "click":
             case "press":
             case "release":
-                GameObject go = GameObject.Find(arg);
+                GameObject go = Find(arg);
                 BoxCollider box = go != null ? go.GetComponent<BoxCollider>() : null;
                 if (box == null || !box.enabled)
                 {
@@ -97,7 +111,7 @@ public static class Host
                 break;
             case "dump":
                 StringBuilder text = new StringBuilder();
-                foreach (GameObject root in arg.Length == 0 ? EngineLoop.Roots : new[] { GameObject.Find(arg) })
+                foreach (GameObject root in arg.Length == 0 ? EngineLoop.Roots : new[] { Find(arg) })
                     Dump(root, 0, text);
                 Console.Write(text);
                 break;
@@ -108,6 +122,39 @@ public static class Host
                 break;
         }
         return !Application.isQuitting;
+    }
+
+    /// <summary>The active object at a path from a root object; a segment name[i] is the i-th of that name.</summary>
+    public static GameObject Find(string path)
+    {
+        GameObject[] level = EngineLoop.Roots;
+        GameObject found = null;
+        foreach (string part in path.Split('/'))
+        {
+            string name = part;
+            int index = 0;
+            int bracket = part.IndexOf('[');
+            if (bracket > 0)
+            {
+                name = part.Substring(0, bracket);
+                index = int.Parse(part.Substring(bracket + 1).TrimEnd(']'));
+            }
+            found = null;
+            foreach (GameObject go in level)
+            {
+                if (go.name != name || !go.activeSelf) continue;
+                if (index-- == 0)
+                {
+                    found = go;
+                    break;
+                }
+            }
+            if (found == null) return null;
+            System.Collections.Generic.List<GameObject> children = new System.Collections.Generic.List<GameObject>();
+            foreach (Transform child in found.transform) children.Add(child.gameObject);
+            level = children.ToArray();
+        }
+        return found;
     }
 
     static void Dump(GameObject go, int depth, StringBuilder text)

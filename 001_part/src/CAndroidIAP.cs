@@ -6,6 +6,7 @@ public class CAndroidIAP : CIAPBase {
 
 	public static event Action<CIAPSellUnit, bool> m_OnBuySucceed;
 	public static event Action<CIAPSellUnit> m_OnBuyCanceled;
+	private string m_BuyingName;
 
 	public CAndroidIAP() {
 		GoogleIABManager.billingSupportedEvent += _OnBillingSupport;
@@ -35,6 +36,7 @@ public class CAndroidIAP : CIAPBase {
 
 	public override bool Buy(string name, bool rebuyable) {
 		if (m_Inited) {
+			m_BuyingName = name;
 			if (rebuyable) {
 				GoogleIAB.consumeProduct(name);
 			}
@@ -74,6 +76,7 @@ public class CAndroidIAP : CIAPBase {
 
 	private void _OnPurchaseFailed(string result) {
 		Debug.LogError(string.Format("_OnPurchaseFailed {0}", result));
+		m_OnBuyCanceled(CGlobal.SellList.GetByIAPName(m_BuyingName));
 	}
 
 	public override void ShowTransactionRecord() {

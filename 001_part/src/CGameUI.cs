@@ -18,7 +18,7 @@ public class CGameUI : CGameUIBase
         {
             if (!bPopUp)
             {
-                CGameApp.App.SetStage(CGameApp.Stage.IAP, null);
+                CGameApp.App.SetStage(CGameApp.Stage.IAP, new CUIIAPArgument());
             }
             else
             {

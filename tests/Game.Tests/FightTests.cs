@@ -5,41 +5,6 @@ using Xunit;
 
 public class FightTests : PlayerFixture
 {
-    void StartFight()
-    {
-        StartToMenu();
-        Run("click UIStart/StartBt1", "frames 300", "click UITutorial/SkipBt", "frames 2", "press UIFight/Background");
-    }
-
-    static List<Transform> Mobs()
-    {
-        List<Transform> mobs = new List<Transform>();
-        foreach (Transform t in GameObject.Find("GameApp/Mob").transform)
-            if (t.gameObject.activeSelf) mobs.Add(t);
-        return mobs;
-    }
-
-    static string Label(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
-    }
-
-    /// <summary>Aims finger 1 at the monster nearest to the player, frame by frame, until done says so.</summary>
-    void Shoot(Func<bool> done, int maxFrames)
-    {
-        for (int i = 0; i < maxFrames && !done(); i++)
-        {
-            Transform target = null;
-            foreach (Transform mob in Mobs())
-                if (mob.position.x < 940 && (target == null || mob.position.x < target.position.x)) target = mob;
-            if (target != null) Input.SetTouch(1, new Vector2(Math.Max(260, target.position.x + 30), target.position.y + 30));
-            else Input.ReleaseTouch(1);
-            Host.Frames(1);
-        }
-        Input.ReleaseTouch(1);
-        Host.Frames(1);
-    }
-
     [Fact]
     public void NewGame_LoadsThenPagesTheTutorial_ThenTheFirstLevelRuns()
     {
@@ -115,11 +80,6 @@ public class FightTests : PlayerFixture
         Input.SetMouseButton(false, new Vector3(700, 600, 0));
         Run("frames 2");
         Assert.Equal(0, GameObject.Find("pc_01_1/weapon_root/SA_weapon_01").transform.eulerAngles.z, 1);
-    }
-
-    static void RunUntil(Func<bool> done, int maxFrames)
-    {
-        for (int i = 0; i < maxFrames && !done(); i++) Host.Frames(1);
     }
 
     /// <summary>The position where each monster was first seen, by its name, over the frames run.</summary>

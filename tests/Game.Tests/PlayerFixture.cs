@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using UnityEngine;
 
 /// <summary>
 /// Starts the game through the Player's scene set-up with a new save folder, and collects what it
@@ -22,8 +24,25 @@ public abstract class PlayerFixture : IDisposable
         if (Directory.Exists(SaveFolder)) Directory.Delete(SaveFolder, true);
     }
 
+    /// <summary>
+    /// The game's process-wide state as a new process has it: the billing service and analytics
+    /// are made anew, and the purchase events hold no handler of an earlier game.
+    /// </summary>
+    protected static void NewProcessState()
+    {
+        System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+        CIAPBase billing = (CIAPBase)typeof(CIAP).GetField("m_Inst", flags).GetValue(null);
+        if (billing != null) billing.Destroy();
+        typeof(CIAP).GetField("m_Inst", flags).SetValue(null, null);
+        typeof(CAndroidIAP).GetField("m_OnBuySucceed", flags).SetValue(null, null);
+        typeof(CAndroidIAP).GetField("m_OnBuyCanceled", flags).SetValue(null, null);
+        typeof(CFlurry).GetField("m_Flurry", flags).SetValue(null, null);
+    }
+
     protected void StartGame()
     {
+        m_Output.GetStringBuilder().Clear();
+        NewProcessState();
         Host.Start(SaveFolder);
         Host.Frames(1);
     }
@@ -57,10 +76,52 @@ public abstract class PlayerFixture : IDisposable
     /// <summary>Runs Player commands and returns what was printed meanwhile.</summary>
     protected string Run(params string[] lines)
     {
-        m_Output.GetStringBuilder().Clear();
+        int start = m_Output.GetStringBuilder().Length;
         foreach (string line in lines) Host.Run(line);
-        return m_Output.ToString();
+        return m_Output.ToString().Substring(start);
     }
 
+    /// <summary>All that was printed since the game last started.</summary>
     protected string Output { get { return m_Output.ToString(); } }
+
+    protected void StartFight()
+    {
+        StartToMenu();
+        Run("click UIStart/StartBt1", "frames 300", "click UITutorial/SkipBt", "frames 2", "press UIFight/Background");
+    }
+
+    protected static List<Transform> Mobs()
+    {
+        List<Transform> mobs = new List<Transform>();
+        foreach (Transform t in GameObject.Find("GameApp/Mob").transform)
+            if (t.gameObject.activeSelf) mobs.Add(t);
+        return mobs;
+    }
+
+    protected static string Label(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    /// <summary>Aims finger 1 at the monster nearest to the player, frame by frame, until done says so.</summary>
+    protected void Shoot(Func<bool> done, int maxFrames)
+    {
+        for (int i = 0; i < maxFrames && !done(); i++)
+        {
+            Transform target = null;
+            foreach (Transform mob in Mobs())
+                if (mob.position.x < 940 && (target == null || mob.position.x < target.position.x)) target = mob;
+            if (target != null) Input.SetTouch(1, new Vector2(Math.Max(260, target.position.x + 30), target.position.y + 30));
+            else Input.ReleaseTouch(1);
+            Host.Frames(1);
+        }
+        Input.ReleaseTouch(1);
+        Host.Frames(1);
+    }
+
+    protected static void RunUntil(Func<bool> done, int maxFrames)
+    {
+        for (int i = 0; i < maxFrames && !done(); i++) Host.Frames(1);
+    }
+
 }

@@ -8,7 +8,7 @@ public class StartTests : PlayerFixture
     public void ThePlayer_ShowsTheLogo_TheOpening_ThenTheStartMenu_AndBackQuits()
     {
         StartGame();
-        Assert.Contains("String Table load 42 records", Output);
+        Assert.Contains("String Table load 43 records", Output);
         Assert.True(File.Exists(Path.Combine(SaveFolder, "game.dat")) == false);
         Assert.Contains("UILogo", Run("frames 1", "dump"));
         Assert.Contains("UIOpening", Run("frames 185", "dump"));
