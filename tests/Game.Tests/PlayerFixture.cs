@@ -124,4 +124,25 @@ public abstract class PlayerFixture : IDisposable
         for (int i = 0; i < maxFrames && !done(); i++) Host.Frames(1);
     }
 
+
+    /// <summary>Continues a saved run at levelCount with score, and plays until the clear screen.</summary>
+    protected void ClearAt(int levelCount, int score, Action<CGameInfo> fill)
+    {
+        WriteSave(info => { info.ContinueLevel = 2; info.ContinueLevelCount = levelCount; info.ContinueScore = score; fill(info); });
+        StartToMenu();
+        Run("click UIStart/ContinueBt", "frames 300", "click UITutorial/SkipBt", "frames 2");
+        RunUntil(() => GameObject.Find("UIClear") != null, 60 * 200);
+    }
+
+    /// <summary>Runs the clear screen's sequence until a stage shows, answering the new weapon and save dialogs on the way.</summary>
+    protected void ProceedTo(string stage)
+    {
+        for (int i = 0; i < 60 * 20 && GameObject.Find(stage) == null; i++)
+        {
+            if (stage != "UINewWeapon" && GameObject.Find("UINewWeapon") != null) Run("click UINewWeapon/OK");
+            if (stage != "UISaveDialog" && GameObject.Find("UISaveDialog") != null) Run("click UISaveDialog/Cancel1");
+            Host.Frames(1);
+        }
+        Host.Frames(2);
+    }
 }
