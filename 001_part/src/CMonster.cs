@@ -189,7 +189,7 @@ public class CMonster : CCharacter
 
         // Past x 150 a monster still in its normal state has escaped: the board is dropped first,
         // and below x 120 it fades out. Calm monsters never start fleeing, since State must be
-        // None.
+        // Normal.
         if (transform.position.x < 150.0f && m_FleeMode == eFleeMode.None && m_Attr.State == CMobFightAttr.eMobState.Normal)
         {
             m_FleeMode = eFleeMode.Succeed;

@@ -39,7 +39,6 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
 
         /// <summary>Hits when the ray, cast along z, passes through the box within maxDistance.</summary>
@@ -47,15 +46,11 @@ namespace UnityEngine
         {
             hitInfo = new RaycastHit();
             if (!enabled) return false;
-            Vector3 c = transform.position + Vector3.Scale(transform.lossyScale, center);
+            Vector3 c = transform.position;
             Vector3 e = Vector3.Scale(transform.lossyScale, size) * 0.5f;
             if (Math.Abs(ray.origin.x - c.x) > Math.Abs(e.x) || Math.Abs(ray.origin.y - c.y) > Math.Abs(e.y)) return false;
             float distance = c.z - Math.Abs(e.z) - ray.origin.z;
-            if (distance < 0) distance = 0;
-            if (distance > maxDistance) return false;
-            hitInfo.distance = distance;
-            hitInfo.point = new Vector3(ray.origin.x, ray.origin.y, ray.origin.z + distance);
-            return true;
+            return distance <= maxDistance;
         }
     }
 

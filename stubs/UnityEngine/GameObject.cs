@@ -342,8 +342,6 @@ namespace UnityEngine
             m_LocalAngle += z;
         }
 
-        public int childCount { get { return m_Children.Count; } }
-
         public Transform GetChild(int index)
         {
             return m_Children[index];

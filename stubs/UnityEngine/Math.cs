@@ -17,12 +17,11 @@ namespace UnityEngine
             set { if (i == 0) x = value; else y = value; }
         }
 
-        public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
         public float SqrMagnitude() { return x * x + y * y; }
 
         public void Normalize()
         {
-            float m = magnitude;
+            float m = (float)Math.Sqrt(x * x + y * y);
             if (m > 1e-5f) { x /= m; y /= m; }
             else { x = 0; y = 0; }
         }
@@ -35,7 +34,6 @@ namespace UnityEngine
             return (float)(Math.Acos(c) * 180.0 / Math.PI);
         }
 
-        public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
         public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).SqrMagnitude() < 1e-10f; }
@@ -68,9 +66,7 @@ namespace UnityEngine
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-        public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-        public static Vector3 operator *(float d, Vector3 a) { return a * d; }
         public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
         public static bool operator ==(Vector3 a, Vector3 b) { Vector3 d = a - b; return d.x * d.x + d.y * d.y + d.z * d.z < 1e-10f; }
         public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
@@ -102,8 +98,6 @@ namespace UnityEngine
             q.angle = Mathf.Repeat(z, 360f);
             return q;
         }
-
-        public static Quaternion operator *(Quaternion a, Quaternion b) { return Euler(0, 0, a.angle + b.angle); }
 
         public static Vector3 operator *(Quaternion q, Vector3 v)
         {
@@ -147,11 +141,7 @@ namespace UnityEngine
 
         public Bounds(Vector3 center, Vector3 size) { m_Center = center; m_Size = size; }
 
-        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
         public Vector3 size { get { return m_Size; } set { m_Size = value; } }
-        public Vector3 extents { get { return m_Size * 0.5f; } }
-        public Vector3 min { get { return m_Center - extents; } }
-        public Vector3 max { get { return m_Center + extents; } }
     }
 
     public struct Ray
@@ -164,18 +154,13 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Vector3 point;
-        public float distance;
     }
 
     public static class Mathf
     {
-        public const float PI = (float)Math.PI;
-
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Clamp01(float f) { return f < 0 ? 0 : (f > 1 ? 1 : f); }
         public static float Repeat(float t, float length) { return t - (float)Math.Floor(t / length) * length; }
-        public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
     }
 
     public static class Random

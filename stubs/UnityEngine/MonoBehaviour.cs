@@ -185,7 +185,6 @@ namespace UnityEngine
         }
 
         public static bool GetKey(KeyCode key) { return s_HeldThisFrame.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return s_HeldThisFrame.Contains(key) && !s_WasHeld.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return !s_HeldThisFrame.Contains(key) && s_WasHeld.Contains(key); }
 
         public static bool GetMouseButton(int button) { return button == 0 && s_MouseThisFrame; }

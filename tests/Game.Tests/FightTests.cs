@@ -53,9 +53,8 @@ public class FightTests : PlayerFixture
         Assert.NotEmpty(GameObject.Find("GameApp/Bullet").GetComponentsInChildren<tk2dAnimatedSprite>());
         Run("lift 1", "frames 1");
         Assert.Equal(0, weapon.eulerAngles.z, 1);
-        int bullets = GameObject.Find("GameApp/Bullet").transform.childCount;
         Run("frames 60");
-        Assert.True(GameObject.Find("GameApp/Bullet").transform.childCount < bullets || bullets == 0);
+        Assert.Empty(GameObject.Find("GameApp/Bullet").GetComponentsInChildren<tk2dAnimatedSprite>());
     }
 
     [Fact]
