@@ -198,6 +198,7 @@ public class FightTests : PlayerFixture
     {
         StartFight();
         CGlobal.GameInfoTable.m_LevelReward[0].m_Level = 2;
+        CGlobal.GameInfoTable.m_CommentHintLevel = CGlobal.GameInfoTable.m_FacebookHintLevel = 100;
         CGameApp.App.gameinfo.AutoFire = true;
         Shoot(() => Label("UIFight/Score") != "0", 60 * 20);
         RunUntil(() => Label("UIFight/Stage") == "002", 60 * 100);
