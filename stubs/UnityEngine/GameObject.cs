@@ -103,6 +103,11 @@ namespace UnityEngine
             return null;
         }
 
+        internal Component GetComponent(Type type)
+        {
+            return m_Components.Find(c => type.IsInstanceOfType(c) && !c.m_Destroyed);
+        }
+
         public T[] GetComponents<T>() where T : class
         {
             List<T> list = new List<T>();
