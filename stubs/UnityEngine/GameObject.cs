@@ -256,11 +256,7 @@ namespace UnityEngine
             {
                 Vector3 world = position;
                 float angle = eulerAngles.z;
-                if (m_Parent != null) m_Parent.m_Children.Remove(this);
-                else GameObject.s_Roots.Remove(m_GameObject);
-                m_Parent = value;
-                if (m_Parent != null) m_Parent.m_Children.Add(this);
-                else if (!m_GameObject.m_IsAsset) GameObject.s_Roots.Add(m_GameObject);
+                SetParentLocal(value);
                 position = world;
                 eulerAngles = new Vector3(0, 0, angle);
                 if (m_GameObject.activeInHierarchy)
