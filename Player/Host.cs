@@ -6,6 +6,8 @@
 //                       in a path picks the i-th active object of that name (from 0)
 //   press PATH          an NGUI press on it; release PATH lets it go
 //   touch N X Y         finger N goes down, or moves, at screen point X Y; lift N lifts it
+//                       a fight takes fingers only while its background is pressed, so
+//                       press UIFight/Background once in each fight (release it when done)
 //   key NAME            the key is down for one frame (Escape, Z, W, S)
 //   type TEXT           a line into the debug console, while it is open
 //   dump [PATH]         the active objects under PATH, with their labels' text and sprites' names

@@ -493,6 +493,9 @@ public class CUIStageIAP : CUIStage
 		CGameApp.App.gameinfo.LevelDiamond = m_BaseDiamond;
 		CGameApp.App.gameinfo.UseDiamond( (int)info.m_PriceValue );
 		m_BaseDiamond = CGameApp.App.gameinfo.LevelDiamond;
+		// Opened from a fight's clear screen, the run's diamonds are the stage's: they keep what is left.
+		if ( CGameStage.Inst != null )
+			CGameStage.Inst.Info.LevelDiamond = m_BaseDiamond;
 
 		
 		CGameApp.App.gameinfo.Weapons.Add( info.m_ItemID );

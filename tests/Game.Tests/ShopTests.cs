@@ -79,6 +79,8 @@ public class ShopTests : PlayerFixture
         Run("click UINewWeapon/OK", "frames 2");
         Assert.Contains("cannot click", Run("click " + Grid + "IAPItemObj[0]/Bt"));
         Assert.Contains("do not have enough diamonds", Run("click " + Grid + "IAPItemObj[1]/Bt", "frames 3", "dump UIDialog"));
+        Run("click UIDialog/OK", "frames 2", "click UIIAP/CloseBt", "frames 3", "click UIClear/IAPBt", "frames 5");
+        Assert.Contains("DiamondNum \"30\"", Run("dump UIIAP"));
     }
 
     [Fact]
