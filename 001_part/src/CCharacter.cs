@@ -133,6 +133,8 @@ public class CCharacter
 			if (m_fSpeed != value)
 			{
 				m_fSpeed = value;
+				if (m_fCurrentSpeed > m_fSpeed)
+					m_fCurrentSpeed = m_fSpeed;
 				if (m_SpeedUpMaxTime > 0)
 				{
 					m_fSpeedAlpha = m_fSpeed / m_SpeedUpMaxTime;
@@ -842,7 +844,8 @@ public class CCharacter
 			m_bStartMove = false;
 			if (bEffectPose)
 			{
-				ChangeState(ePoseState.WAIT, false);
+				// Forced, as on arrival: WAIT ranks below MOVE and would be refused.
+				ChangeState(ePoseState.WAIT, true);
 			}
 		}
 		else if (IsDashing())

@@ -236,13 +236,12 @@ public class CGameApp : MonoBehaviour
 		m_TimeQuery.QueryType = (CTimeQuery.eQueryType)CGlobal.ConfigTable.TimeQueryType;
 
 		m_FPS = GameObject.Find("FPS");
-		// This assumes an object named FPS exists. The null check below comes after the object is
-		// already used.
-		GUIText fpsText = m_FPS.GetComponent<GUIText>();
-		fpsText.pixelOffset = new Vector2((float)Screen.width, (float)Screen.height*0.5f);
-		HUDFPS fps = m_FPS.AddComponent<HUDFPS>();
-		fps.updateInterval = 2;
+		// A scene without an object named FPS simply has no frame counter.
 		if (m_FPS != null) {
+			GUIText fpsText = m_FPS.GetComponent<GUIText>();
+			fpsText.pixelOffset = new Vector2((float)Screen.width, (float)Screen.height*0.5f);
+			HUDFPS fps = m_FPS.AddComponent<HUDFPS>();
+			fps.updateInterval = 2;
 			m_FPS.SetActive(false);
 		}
 

@@ -23,6 +23,8 @@ class CGameStage : MonoBehaviour
     private CFollowBoardManager m_FollowBoardManager;
     private CGameLevelCamera m_Camera;
     private float m_PlayerDeadTimeCount = 0;
+    // The effects of the running LoadUIPrefab coroutines.
+    private List<GameObject> m_UIEffects = new List<GameObject>();
 
     public enum ePauseType
     {
@@ -299,9 +301,13 @@ class CGameStage : MonoBehaviour
     public void Restart()
     {
         // This stops every coroutine on this object, including a pending OnNextLevel, SpawnMonster
-        // or LoadUIPrefab. A LoadUIPrefab stopped this way never clears its pause bit, so a stage
-        // restarted during a pausing UI effect can stay paused.
+        // or LoadUIPrefab. A LoadUIPrefab stopped this way leaves its effect and its pause bit, so
+        // both are cleared here.
         StopAllCoroutines();
+        foreach (GameObject effect in m_UIEffects)
+            Destroy(effect);
+        m_UIEffects.Clear();
+        Pause((int)ePauseType.LOAD_UI_PREFAB, false);
 
         m_MonsterSystem.DespawnAll();
         CUniverse.Inst.Camera.StopShake();
@@ -493,13 +499,14 @@ class CGameStage : MonoBehaviour
     {
         m_UFOSystem.Eat();
         uistage.ComboCount = 0;
+        int hp = Info.HP;
 		// In auto fire mode a fleeing monster costs no HP, but it still resets the combo and feeds
 		// the UFO.
 		if(!CGameApp.App.gameinfo.AutoFire)
         	Info.HP -= 1;
-        // The HP setter clamps at 0, so more flees after death keep HP at 0. Each one starts the
-        // one-second countdown again.
-        if (Info.HP == 0)
+        // The HP setter clamps at 0, so more flees after death keep HP at 0. Only the flee that
+        // takes the last HP starts the one-second countdown.
+        if (hp > 0 && Info.HP == 0)
         {
             m_PlayerDeadTimeCount = 1.0f;
         }
@@ -573,9 +580,11 @@ class CGameStage : MonoBehaviour
 
         Debug.Log(string.Format("LoadUIPrefab {0} {1}", fn, period));
         GameObject obj = CUIStage.LoadPrefab(root, "Effect", fn);
+        m_UIEffects.Add(obj);
 
         yield return new WaitForSeconds(period);
 
+        m_UIEffects.Remove(obj);
         if (obj != null)
         {
             Destroy(obj);

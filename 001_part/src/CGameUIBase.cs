@@ -80,7 +80,8 @@ public class CGameUIBase
     
     /// <summary>
     /// Shuts down every stacked stage and the current one; current stays null until the next
-    /// Update, so calls that need a current stage must not run in between.
+    /// Update, so calls that need a current stage must not run in between. A second call before
+    /// that Update replaces the pending stage, which was never launched.
     /// </summary>
     public void SetStage(CUIStage currentStage, CUIArgument argu)
     {
@@ -90,7 +91,8 @@ public class CGameUIBase
             stage.Shutdown();
         }
         m_BackStages.Clear();
-        m_CurrentStage.Shutdown();
+        if (m_CurrentStage != null)
+            m_CurrentStage.Shutdown();
         m_CurrentStage = null;
         m_BaseStage = null;
         m_NextStage = currentStage;

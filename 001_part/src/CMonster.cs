@@ -66,7 +66,8 @@ public class CMonster : CCharacter
             RootGameObject.name = m_Attr.DataEntry.m_AnimationName + "_" + oid;
             FaceTo(false);
 
-            // Starts fully black; the first hit's TweenColor brings the tint back toward white.
+            // Black is the sprite's resting tint: a hit's TweenColor flashes blue and white and ends
+            // on black again.
             m_Sprite.color = new Color(0, 0, 0, 1);
 
             {

@@ -143,6 +143,7 @@ public class CMonsterSystem
     public void Init(GameLevel level)
     {
         DespawnAll();
+        m_bFinished = false;
 
         m_SpawnSystem.Init(level, this, 0.0f);
 

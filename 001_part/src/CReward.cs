@@ -100,7 +100,7 @@ public class CReward
         m_Data.Collection = m_Data.anim.clips[0].frames[0].spriteCollection;
         m_Data.Build();
 
-        float z = CGlobal.m_DropItemZ + LineNum * CGlobal.m_SecondLineZOffset;
+        float z = CGlobal.m_DropItemZ + linenum * CGlobal.m_SecondLineZOffset;
         // Translating by the difference places the sprite at the absolute (x, y, z).
         m_Data.transform.Translate(x - m_Data.transform.position.x, y - m_Data.transform.position.y, z - m_Data.transform.position.z);
         float fScale = CGlobal.GetLineScale(linenum);

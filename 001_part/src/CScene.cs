@@ -260,9 +260,11 @@ public class CScene
     }
     public void Destroy()
     {
-		// The scroll list is cleared first so Update never drives destroyed objects. Unity
-		// destroys objects at the end of the frame.
+		// The scroll list, the far layer's tween and the exit blink are cleared first so Update
+		// never drives destroyed objects. Unity destroys objects at the end of the frame.
 		m_ScrollList.Clear ();
+        m_TweenAlphaFar = null;
+        m_ExitBlink = null;
         // 遠景
         if (m_FarGameObj != null)
         {
@@ -402,10 +404,12 @@ public class CScene
             if(m_RemainingTime <= 0)
             {
                 Color color1 = new Color(1, 1, 1, m_DstValue);
-                // Only near and medium are faded here, not their next copies, so a faded layer can
-                // show its partner still opaque.
+                // Near and medium are faded with their next copies, so both halves of a scrolling
+                // layer match.
                 _SetSpriteBatcherColor(m_Near, color1);
                 _SetSpriteBatcherColor(m_Medium, color1);
+                _SetSpriteBatcherColor(m_NearNext, color1);
+                _SetSpriteBatcherColor(m_MediumNext, color1);
                 m_bStart =  false;
             }
             else
@@ -416,6 +420,8 @@ public class CScene
                 Color color1 = new Color(1, 1, 1, v);
                 _SetSpriteBatcherColor(m_Near, color1);
                 _SetSpriteBatcherColor(m_Medium, color1);
+                _SetSpriteBatcherColor(m_NearNext, color1);
+                _SetSpriteBatcherColor(m_MediumNext, color1);
             }
         }
     }
@@ -426,6 +432,8 @@ public class CScene
             Color color1 = new Color(1, 1, 1, m_DstValue);
             _SetSpriteBatcherColor(m_Near, color1);
             _SetSpriteBatcherColor(m_Medium, color1);
+            _SetSpriteBatcherColor(m_NearNext, color1);
+            _SetSpriteBatcherColor(m_MediumNext, color1);
             m_bStart =  false;
         }
     }

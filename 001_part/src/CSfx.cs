@@ -68,6 +68,9 @@ public class CSfx
                 return;
 
             m_bLoop = value;
+            // Before Init only the flag is kept; Init plays the matching clip.
+            if (m_Sprite == null)
+                return;
             if (m_bLoop)
             {
                 m_Sprite.Play("sfxloop");
@@ -180,6 +183,11 @@ public class CSfx
             m_GameObject.transform.parent = m_RootGameObject.transform;
 
             m_Sprite = m_GameObject.AddComponent<tk2dAnimatedSprite>();
+
+            // FaceDir and FaceRight may be set before Init; they are applied once the sprite exists.
+            m_RootGameObject.transform.eulerAngles = new Vector3(0, 0, CMath.SAngle(new Vector2(1, 0), m_FaceDir));
+            if (!m_bFaceRight)
+                m_Sprite.FlipX();
         }
 
         string sPath = sPathTag + sName;
@@ -209,9 +217,9 @@ public class CSfx
         // Each LineNum shifts depth by CGlobal.m_LineOffset so effects on different lines sort
         // consistently.
         float z = CGlobal.m_SfxZ + CGlobal.m_LineOffset * LineNum;
-        // Translate by the difference moves the root so the sprite lands at (x, y, z) whatever its
-        // current position.
-        transform.Translate(x - m_Sprite.transform.position.x, y - m_Sprite.transform.position.y, z - m_Sprite.transform.position.z);
+        // Translate by the difference in world space moves the root so the sprite lands at (x, y, z)
+        // whatever its current position and facing.
+        transform.Translate(x - m_Sprite.transform.position.x, y - m_Sprite.transform.position.y, z - m_Sprite.transform.position.z, Space.World);
 
 		Playing = true;
 

@@ -16,6 +16,10 @@ public class CSpawnSystem
         m_Query.Init(m_SpawnInfo.m_RandomMob);
 
         m_WaitTimeCount = delaytime;
+        // Init again for a new level starts it from its first wave.
+        m_State = eState.None;
+        m_CurrentWave = m_CurrentWaveCount = m_CurrentWaveOrder = 0;
+        m_CurrentRow = m_CurrentRowCount = m_CurrentRowOrder = 0;
     }
     public void Update()
     {
@@ -136,8 +140,8 @@ public class CSpawnSystem
     }
     private void _GotoWave(int wavenum)
     {
-        // Maps a 1-based overall wave number onto an entry and repeat. With counts {2,3}, wave 4
-        // gives order 1, count 2. A number past the total falls back to wave 0.
+        // Maps a 1-based overall wave number onto an entry and its 0-based repeat. With counts
+        // {2,3}, wave 4 gives order 1, count 1. A number past the total falls back to wave 0.
         int waveOrder = 0;
         int waveCount = 0;
         if (wavenum > 0)
@@ -150,7 +154,7 @@ public class CSpawnSystem
                 if (wavenum <= total)
                 {
                     waveOrder = i;
-                    waveCount = wavenum - previous;
+                    waveCount = wavenum - previous - 1;
                     break;
                 }
             }

@@ -113,6 +113,37 @@ public class FightTests : PlayerFixture
     }
 
     [Fact]
+    public void ALastWaveWithAGoto_ReplaysFromThatWave_WithAllItsRepeats()
+    {
+        StartToMenu();
+        Wave twice = new Wave { m_WaveTemplateID = 2, m_Count = 2, RowDelayTime = 0.5f, NextWaveTime = 0.5f };
+        Wave last = new Wave { m_WaveTemplateID = 1, m_GotoWaveNum = 1, RowDelayTime = 0.5f, NextWaveTime = 0.5f };
+        // The level table lives as long as the process, so the level's own waves come back after.
+        Wave[] waves = CGlobal.GameLevel[0, 0].m_SpawnInfo.m_Waves;
+        CGlobal.GameLevel[0, 0].m_SpawnInfo.m_Waves = new Wave[] { twice, last };
+        string played = string.Empty;
+        try
+        {
+            Run("click UIStart/StartBt1", "frames 300", "click UITutorial/SkipBt", "frames 2");
+            CGameApp.App.gameinfo.AutoFire = true;
+            // Each template puts one monster on lane 0: type 3 in template 2 (W), type 1 in template 1 (T).
+            HashSet<int> seen = new HashSet<int>();
+            for (int i = 0; i < 60 * 30 && played.Length < 6; i++)
+            {
+                Host.Frames(1);
+                foreach (KeyValuePair<int, CMonster> mob in CGameStage.Inst.MonsterSystem.Data)
+                    if (seen.Add(mob.Key) && mob.Value.LineNum == 0)
+                        played += mob.Value.FightAttr.TypeID == 3 ? "W" : "T";
+            }
+        }
+        finally
+        {
+            CGlobal.GameLevel[0, 0].m_SpawnInfo.m_Waves = waves;
+        }
+        Assert.Equal("WWTWWT", played);
+    }
+
+    [Fact]
     public void HitMonstersTurnSafe_ThenDieForScoreComboAndPraise_AndShakingWeaponsShakeTheCamera()
     {
         WriteSave(info => { info.Weapons.Add(4); info.DefaultWeapon = 4; });
@@ -151,6 +182,9 @@ public class FightTests : PlayerFixture
         }
         RunUntil(() => GameObject.Find("Reward") == null, 60 * 6);
         Shoot(() => GameObject.Find("Reward") != null, 60 * 20);
+        // The reward lies at the depth of the dead monster's line.
+        CMonster dead = new List<CMonster>(CGameStage.Inst.MonsterSystem.Data.Values).Find(m => m.FightAttr.HP <= 0);
+        Assert.Equal(CGlobal.m_DropItemZ + dead.LineNum * CGlobal.m_SecondLineZOffset, GameObject.Find("Reward").transform.position.z, 1);
         Run("frames 40");
         Vector3 reward = GameObject.Find("Reward").transform.position;
         int hp = int.Parse(Label("UIFight/HP"));
@@ -242,7 +276,12 @@ public class FightTests : PlayerFixture
     {
         StartFight();
         RunUntil(() => GameObject.Find("UIClear") != null, 60 * 200);
-        Run("frames 120", "click UIClear/RestartBt", "frames 3");
+        // A wave's pausing UI effect that still runs at the restart ends with the old run.
+        CGameStage.Inst.PlayUIEffect("WaveStart", 5, true);
+        Run("frames 120");
+        Assert.NotNull(GameObject.Find("UIFight/CenterPanel/WaveStart"));
+        Run("click UIClear/RestartBt", "frames 3");
+        Assert.Null(GameObject.Find("UIFight/CenterPanel/WaveStart"));
         Assert.Null(GameObject.Find("UIClear"));
         Assert.Equal("10", Label("UIFight/HP"));
         Assert.Equal("001", Label("UIFight/Stage"));

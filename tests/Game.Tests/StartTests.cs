@@ -23,6 +23,18 @@ public class StartTests : PlayerFixture
     }
 
     [Fact]
+    public void ASceneWithoutAnFPSObject_StillStartsWithItsConsoleCommandsAndAds()
+    {
+        NewProcessState();
+        Host.Start(SaveFolder);
+        GameObject.Find("FPS").SetActive(false);
+        Host.Frames(1);
+        Assert.Contains("CGMCommand.Init end", Output);
+        Assert.Contains("CGameApp.Start end", Output);
+        Assert.Contains("UIStart", Run("frames 190", "click UIOpening/Click", "frames 3", "dump"));
+    }
+
+    [Fact]
     public void TheOpening_EndsByItselfAfterItsTime()
     {
         StartGame();
