@@ -83,6 +83,7 @@ public class CBlink
 						// Once the countdown runs out the object is hidden and every later Update
 						// returns early, so it stays hidden.
 						_Active( m_Object, false );
+						return;
 					}
 				}
 				else

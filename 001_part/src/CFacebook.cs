@@ -201,7 +201,7 @@ public class CFacebook
 		
 		CDialogSet set = new CDialogSet( CDialogSet.eType.OK );
 		set.OnOK = new System.Action<CDialogHandler>(_OnErrorOK);
-		set.Text = string.Format(CGlobal.GetStringValue("fbpublish_error") + "\n\n" + msg);
+		set.Text = string.Format("{0}\n\n{1}", CGlobal.GetStringValue("fbpublish_error"), msg);
 		CGameApp.App.OpenDialog(set);
 	}
 

@@ -97,10 +97,10 @@ public class CGameButton : MonoBehaviour
 		}
 		//-------------
 		// moving object
-		if ( MoveObj != null    )
+		if ( MoveObj != null && m_CurrentState == State.NORMAL )
 		{
-			// The resting y of MoveObj is captured here, so Sync must run again if it is moved by
-			// other code.
+			// The resting y of MoveObj is captured here, while it is not pressed down, so Sync must
+			// run again if it is moved by other code.
 			m_MoveObjPosY = MoveObj.transform.localPosition.y;
 		}
 		// moving object
@@ -186,7 +186,7 @@ public class CGameButton : MonoBehaviour
 			{
 				MoveObj.transform.localPosition = 
 					new Vector3( MoveObj.transform.localPosition.x, 
-					             (MoveObj.transform.localPosition.y-ShiftYRate*this.gameObject.transform.localScale.y), 
+					             (m_MoveObjPosY-ShiftYRate*this.gameObject.transform.localScale.y), 
 					             MoveObj.transform.localPosition.z );
 			}
 		}

@@ -20,10 +20,10 @@ public class CProgressBar : MonoBehaviour {
 	
 	void FixedUpdate () 
 	{
-		// Decrements before the null checks below, yet Target.fillAmount is already read before
-		// them.
+		// Decrements before the null checks below; without a Target there is nothing to follow.
 		m_TimeCount -= Time.deltaTime;
-		_PrevTarget = Target.fillAmount;
+		if (Target)
+			_PrevTarget = Target.fillAmount;
 		
 		if (Target && Source && m_TimeCount < 0)
 		{			

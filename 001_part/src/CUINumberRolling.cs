@@ -44,6 +44,10 @@ internal class CUINumberRolling : CTween
 				m_Format += '0';
 			m_Format += '}';
 		}
+		else
+		{
+			m_Format = "{0}";
+		}
 
 		m_Target.text = String.Format(m_Format, m_CurrentNum);
 	}

@@ -358,14 +358,15 @@ public abstract class CUIStage
 	}
 	
 	/// <summary>
-	/// Hiding only deactivates the loading object; showing again adds a new one each time, so old
-	/// ones stay as inactive children.
+	/// Hiding only deactivates the loading object; showing again replaces it with a new one.
 	/// </summary>
 	public void ShowLoading(bool bValue)
 	{
         m_Loading = bValue;
         if (m_Loading)
 		{
+            if (m_LoadingObj != null)
+                Object.Destroy(m_LoadingObj);
             m_LoadingObj = NGUITools.AddChild(_Hud, Resources.Load("UI/Component/LoadingObj") as GameObject);
 
 			if (!m_LoadingObj)

@@ -798,13 +798,13 @@ public class CUIStageClear : CUIStage
 		if (_ExecuteSave() >= 0)
 		{
 			m_Comp.m_Save.gameObject.SetActive(true);
-			_SaveDialogLog(2, 0, 0);
+			_SaveDialogLog(1, stageInfo.Level, stageInfo.LevelCount);
 
 			m_NextDisplayState = ReturnNextState(eDisplayState.SAVE_DIALOG);
 		}
 		else
 		{
-			_SaveDialogLog(1, stageInfo.Level, stageInfo.LevelCount);
+			_SaveDialogLog(2, 0, 0);
 		}
 	}
 

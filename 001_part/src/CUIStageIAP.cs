@@ -336,9 +336,9 @@ public class CUIStageIAP : CUIStage
 	
 	void UpdateWeaponButton( IAPItemComponent obj , bool geted )
 	{
-		// Owned weapons hide the buy button and show the bottom image in its place.
+		// Owned weapons hide the buy button and its price label and show the bottom image in its place.
 		obj.m_Bt.gameObject.SetActive(!geted);
-		obj.m_BtLabel2.gameObject.SetActive(!geted);
+		(obj.info.m_ButtonUseSystemFont ? obj.m_BtLabel1 : obj.m_BtLabel2).gameObject.SetActive(!geted);
 		obj.m_BottomImg.gameObject.SetActive(geted);
 	}
 	
