@@ -361,36 +361,42 @@ public class CGameInfo : CSaveFile
     protected override bool _Load(string filename)
     {
         FileStream fs = new FileStream(Application.persistentDataPath + "/" + filename, FileMode.Open, FileAccess.Read);
-        BinaryReader br = new BinaryReader(fs);
-
-        // read header
-        CGameInfoHeader gmInfoHeader = new CGameInfoHeader();
-        gmInfoHeader.Load(br);
-
-        // The length prefix gives the size of the encrypted block that follows the header.
-        int l = br.ReadInt32();
-        byte[] data = new byte[l];
-        int count = fs.Read(data, 0, l);
-        byte[] decrypted = Encrypt.decrypt(data, "SAVE_FILE_KEY_PLACEHOLDER");
-        MemoryStream ms = new MemoryStream(decrypted);
-        BinaryReader brms = new BinaryReader(ms);
-
-        if (gmInfoHeader.m_BuildNo.IsOlderThan(
-            BuildNo.MajorBuildNo, BuildNo.BuildNo, BuildNo.SubBuildNo))
+        try
         {
-            _LoadContent(brms, gmInfoHeader);
-        }
-        else if (gmInfoHeader.m_BuildNo.IsNewerThan(
-            BuildNo.MajorBuildNo, BuildNo.BuildNo, BuildNo.SubBuildNo))
-        {
-            _LoadContent(brms, gmInfoHeader);
-        }
-        else
-        {
-            _LoadContent(brms, gmInfoHeader);
-        }
+            BinaryReader br = new BinaryReader(fs);
 
-        fs.Close();
+            // read header
+            CGameInfoHeader gmInfoHeader = new CGameInfoHeader();
+            gmInfoHeader.Load(br);
+
+            // The length prefix gives the size of the encrypted block that follows the header.
+            int l = br.ReadInt32();
+            byte[] data = new byte[l];
+            int count = fs.Read(data, 0, l);
+            byte[] decrypted = Encrypt.decrypt(data, "SAVE_FILE_KEY_PLACEHOLDER");
+            MemoryStream ms = new MemoryStream(decrypted);
+            BinaryReader brms = new BinaryReader(ms);
+
+            if (gmInfoHeader.m_BuildNo.IsOlderThan(
+                BuildNo.MajorBuildNo, BuildNo.BuildNo, BuildNo.SubBuildNo))
+            {
+                _LoadContent(brms, gmInfoHeader);
+            }
+            else if (gmInfoHeader.m_BuildNo.IsNewerThan(
+                BuildNo.MajorBuildNo, BuildNo.BuildNo, BuildNo.SubBuildNo))
+            {
+                _LoadContent(brms, gmInfoHeader);
+            }
+            else
+            {
+                _LoadContent(brms, gmInfoHeader);
+            }
+        }
+        finally
+        {
+            // A truncated or broken file throws on the way; the file is closed all the same.
+            fs.Close();
+        }
 
         return true;
     }

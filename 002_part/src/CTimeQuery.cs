@@ -62,7 +62,7 @@ public class CTimeQuery : MonoBehaviour
                 string queryString = m_QueryWWW.text;
 
                 Hashtable table1 = (Hashtable)MiniJSON.jsonDecode(queryString);
-                if (table1.ContainsKey("datetime"))
+                if (table1 != null && table1.ContainsKey("datetime"))
                 {
                     result = (string)table1["datetime"];
                 }
