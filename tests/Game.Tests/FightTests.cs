@@ -181,10 +181,23 @@ public class FightTests : PlayerFixture
             mob.Init(CGlobal.WayPointTable);
         }
         RunUntil(() => GameObject.Find("Reward") == null, 60 * 6);
-        Shoot(() => GameObject.Find("Reward") != null, 60 * 20);
-        // The reward lies at the depth of the dead monster's line.
-        CMonster dead = new List<CMonster>(CGameStage.Inst.MonsterSystem.Data.Values).Find(m => m.FightAttr.HP <= 0);
-        Assert.Equal(CGlobal.m_DropItemZ + dead.LineNum * CGlobal.m_SecondLineZOffset, GameObject.Find("Reward").transform.position.z, 1);
+        // Dead monsters stay in the system for a while, so the droppers are those that died in the
+        // frame the reward appeared.
+        HashSet<CMonster> dead = new HashSet<CMonster>();
+        List<CMonster> dying = new List<CMonster>();
+        Shoot(() =>
+        {
+            dying.Clear();
+            foreach (CMonster mob in CGameStage.Inst.MonsterSystem.Data.Values)
+                if (mob.FightAttr.HP <= 0 && dead.Add(mob)) dying.Add(mob);
+            return GameObject.Find("Reward") != null;
+        }, 60 * 20);
+        // The reward lies at the depth of its dropper's line; of monsters that died together, its
+        // dropper is the nearest.
+        Transform dropped = GameObject.Find("Reward").transform;
+        Func<CMonster, float> away = m => Math.Abs(m.transform.position.x - dropped.position.x) + Math.Abs(m.transform.position.y - dropped.position.y);
+        dying.Sort((a, b) => away(a).CompareTo(away(b)));
+        Assert.Equal(CGlobal.m_DropItemZ + dying[0].LineNum * CGlobal.m_SecondLineZOffset, dropped.position.z, 1);
         Run("frames 40");
         Vector3 reward = GameObject.Find("Reward").transform.position;
         int hp = int.Parse(Label("UIFight/HP"));
