@@ -265,7 +265,7 @@ public class CGameApp : MonoBehaviour
 		GameObject _gameObject = new GameObject("ADAndroidObj");
 		_gameObject.AddComponent<ADAndroidObj>();
 
-		m_Facebook = new CFacebook1();
+		m_Facebook = new CFacebookFeed();
 		Debug.Log("CGameApp::Start facebook init end");
 		timeCount.Show("CGameApp.Start end");
 	}
@@ -658,9 +658,9 @@ public class CGameApp : MonoBehaviour
 
 	//////////////////////////////////////
 	
-	private CFacebook1 m_Facebook = null;
+	private CFacebookFeed m_Facebook = null;
 
-	public CFacebook1 Facebook {
+	public CFacebookFeed Facebook {
 		get { return m_Facebook; }
 	}
 

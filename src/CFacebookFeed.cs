@@ -10,7 +10,7 @@ using Facebook.MiniJSON;
 /// Login and feed posting through the Facebook SDK. Setup goes NONE, INIT (SDK ready), LOGIN,
 /// GETNAME; only GETNAME counts as ready.
 /// </summary>
-public class CFacebook1
+public class CFacebookFeed
 {
 	private const bool m_Debug = true;
 	enum eInitState
@@ -115,7 +115,7 @@ public class CFacebook1
 		{
 			// FB.Init를 하면 로그인 Delegate를 등록하고 실제 로그인은 하지 않는다.
 			// 로그인은 바로 로그인을 해야 하는 시점에 로그인해야 하는 부분이다.
-			Debug.Log("CFacebook1::Init go init");
+			Debug.Log("CFacebookFeed::Init go init");
 			
 			ShowInfo();
 			
@@ -124,7 +124,7 @@ public class CFacebook1
 		}
 		else if(m_Init == eInitState.INIT)
 		{
-			Debug.Log("CFacebook1::Init go login");
+			Debug.Log("CFacebookFeed::Init go login");
 			
 			ShowInfo();
 			
@@ -132,7 +132,7 @@ public class CFacebook1
 		}
 		else if(m_Init == eInitState.LOGIN)
 		{
-			Debug.Log("CFacebook1::Init go getname");
+			Debug.Log("CFacebookFeed::Init go getname");
 			
 			ShowInfo();
 			
