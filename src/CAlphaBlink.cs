@@ -73,13 +73,13 @@ public class CAlphaBlink
 
 	public System.Action<UISprite> m_Finish;
 
-	public CAlphaBlink(UISprite object1, float a1 = 1f, float a2 = 0.4f, float period = 0.5f)
+	public CAlphaBlink(UISprite sprite, float a1 = 1f, float a2 = 0.4f, float period = 0.5f)
 	{
 		m_Period = period;
 		m_RemainTime = m_Period;
 		m_Alpha1 = a1;
 		m_Alpha2 = a2;
-		m_Object = object1;
+		m_Object = sprite;
 	}
 
 	// Update is called once per frame

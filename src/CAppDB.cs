@@ -436,9 +436,9 @@ public class Wave
     public int m_GotoWaveNum;
     public int m_Count = 1;
     [System.NonSerialized]
-    bool m_TryGetWaveTemplate1;
+    bool m_TryGetWaveTemplate;
     [System.NonSerialized]
-    CWaveTemplate m_WaveTemplate1;
+    CWaveTemplate m_WaveTemplate;
 
     public float RowDelayTime = 5;
     public float NextWaveTime = 5;
@@ -448,11 +448,11 @@ public class Wave
         get
         {
             // Lookup happens once; a missing or invalid ID is cached as null and not retried.
-            if (m_TryGetWaveTemplate1)
+            if (m_TryGetWaveTemplate)
             {
-                return m_WaveTemplate1;
+                return m_WaveTemplate;
             }
-            m_TryGetWaveTemplate1 = true;
+            m_TryGetWaveTemplate = true;
             if (m_WaveTemplateID <= 0)
             {
                 return null;
@@ -460,13 +460,13 @@ public class Wave
             CWaveTemplate template = null;
             if (CGlobal.WaveTable.TryGetValue(m_WaveTemplateID, out template))
             {
-                m_WaveTemplate1 = template;
+                m_WaveTemplate = template;
             }
-            return m_WaveTemplate1;
+            return m_WaveTemplate;
         }
         set
         {
-            m_WaveTemplate1 = value;
+            m_WaveTemplate = value;
         }
     }
 }

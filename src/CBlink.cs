@@ -40,10 +40,10 @@ public class CBlink
 		set{ m_Period = value; }
 	}
 
-	public CBlink(GameObject object1)
+	public CBlink(GameObject obj)
 	{
 		m_RemainTime = m_Period;
-		m_Object = object1;
+		m_Object = obj;
 		m_BlinkEnable = true;
 	}
 

@@ -423,13 +423,13 @@ public class CGameApp : MonoBehaviour
 		}
 	}
 
-	public void SetStage(CGameApp.Stage stage, CUIArgument argu1 = null) {
+	public void SetStage(CGameApp.Stage stage, CUIArgument argu = null) {
 		//チャタリングする可能性があるので、次のステージがなかった場合のみセットする
 		if (m_NextStage == null && m_NextStageQueue.Count == 0) {
-			m_NextStage = new StageData(stage, argu1);
+			m_NextStage = new StageData(stage, argu);
 		}
 		else {
-			m_NextStageQueue.Add(new StageData(stage, argu1));
+			m_NextStageQueue.Add(new StageData(stage, argu));
 		}
 	}
 
@@ -561,16 +561,16 @@ public class CGameApp : MonoBehaviour
 			m_NextStage = null;
 			break;
 		case Stage.FBSHAREDIALOG:
-			CUIStageFBShareDialog dialog = new CUIStageFBShareDialog();
-			dialog.NeedTween = false;
-			m_GameUI.PushStage( dialog, NextStage.argument );
+			CUIStageFBShareDialog fbShareDialog = new CUIStageFBShareDialog();
+			fbShareDialog.NeedTween = false;
+			m_GameUI.PushStage( fbShareDialog, NextStage.argument );
 			PlaySound( CGlobal.GameInfoTable.m_UIDialogSound );
 			m_NextStage = null;
 			break;
 		case Stage.DIALOG:
-			CUIStageDialog dialog2 = new CUIStageDialog();
-			dialog2.NeedTween = false;
-			m_GameUI.PushStage( dialog2, NextStage.argument );
+			CUIStageDialog dialog = new CUIStageDialog();
+			dialog.NeedTween = false;
+			m_GameUI.PushStage( dialog, NextStage.argument );
 			PlaySound( CGlobal.GameInfoTable.m_UIDialogSound );
 			m_NextStage = null;
 			break;
@@ -596,8 +596,8 @@ public class CGameApp : MonoBehaviour
 	}
 
 	//カレントのステージにダイアログを積む
-	public void OpenDialog(CDialogSet set1) {
-		SetStage(CGameApp.Stage.DIALOG, set1);
+	public void OpenDialog(CDialogSet set) {
+		SetStage(CGameApp.Stage.DIALOG, set);
 	}
 	private bool m_NeedCloseDialog = false;
 	public void CloseDialog() {

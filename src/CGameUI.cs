@@ -44,11 +44,11 @@ public class CGameUI : CGameUIBase
         }
     }
 
-    public void NotifyUpdateUIAttr(eUIAttrComponentType value1)
+    public void NotifyUpdateUIAttr(eUIAttrComponentType type)
     {
         if (m_NotifyUpdateUIAttr != null)
         {
-            m_NotifyUpdateUIAttr(value1);
+            m_NotifyUpdateUIAttr(type);
         }
     }
 

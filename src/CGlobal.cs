@@ -90,7 +90,7 @@ public class CGlobal
     /// have to call Resources.Load.
     /// </summary>
     private static string m_waveXmlText = string.Empty;
-    private static Dictionary<int, CWaveTemplate> m_WaveTable1;
+    private static Dictionary<int, CWaveTemplate> m_WaveTable;
     #endregion
 
     private static Dictionary<int, WayPointData> m_WayPointTable;
@@ -124,7 +124,7 @@ public class CGlobal
 
     public static Dictionary<int, WayPointData> WayPointTable{get{return m_WayPointTable;}}
     public static Dictionary<int, Mob> MonsterTable{get{return m_MonsterTable;}}
-    public static Dictionary<int, CWaveTemplate> WaveTable{get{return m_WaveTable1; }}
+    public static Dictionary<int, CWaveTemplate> WaveTable{get{return m_WaveTable; }}
     public static Dictionary<int, WeaponInfo> WeaponTable { get { return m_WeaponTable; } }
     public static DebugTable DebugTable{get{return m_DebugTable;}}
     public static GameInfoTable GameInfoTable{get{return m_GameInfoTable;}}
@@ -417,18 +417,18 @@ public class CGlobal
     {
         // Returns early once a table has been built, so a second call changes nothing. A failed
         // load leaves the table null but still sets the inited flag.
-        if(m_WaveTable1 != null)                return;
+        if(m_WaveTable != null)                return;
         const string path = "Table/WaveTable";
         CTable<int,CWaveTableEntry<int> > wave_table = new CTable<int, CWaveTableEntry<int> >(true);
         if(wave_table.Load(path, 0, m_waveXmlText))
         {
-            m_WaveTable1 = new Dictionary<int, CWaveTemplate> ();
+            m_WaveTable = new Dictionary<int, CWaveTemplate> ();
             CWaveTemplate waveTemplate;
             // Rows with the same m_tID are folded into one template as extra spawn rows, in the
             // order the table enumerates them.
             foreach (KeyValuePair<int, CWaveTableEntry<int>> item in wave_table.GetData())
             {
-                if(m_WaveTable1.TryGetValue(item.Value.m_tID, out waveTemplate))
+                if(m_WaveTable.TryGetValue(item.Value.m_tID, out waveTemplate))
                 {
                     waveTemplate.Add(new CSpawnRow(item.Value.m_Pos, item.Value.m_Count, item.Value.m_UIEffect, item.Value.m_UIEffectPeriod, item.Value.m_SoundID));
                 }
@@ -436,7 +436,7 @@ public class CGlobal
                 {
                     CWaveTemplate newWaveTemplate = new CWaveTemplate(item.Value.m_tID,
                         new CSpawnRow(item.Value.m_Pos, item.Value.m_Count, item.Value.m_UIEffect, item.Value.m_UIEffectPeriod, item.Value.m_SoundID));
-                    m_WaveTable1[item.Value.m_tID] = newWaveTemplate;
+                    m_WaveTable[item.Value.m_tID] = newWaveTemplate;
                 }
             }
         }
@@ -445,7 +445,7 @@ public class CGlobal
             Debug.LogError(string.Format("fail to load the wave table {0}", path));
         }
 
-        // Set last, on the loading thread, so WaveTableInited turns true only after m_WaveTable1
+        // Set last, on the loading thread, so WaveTableInited turns true only after m_WaveTable
         // is filled or the load has failed.
         m_WaveTableInited = true;
     }

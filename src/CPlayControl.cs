@@ -7,9 +7,9 @@ public class CPlayControl
     private Vector2 m_Target;
     private readonly float MoveSpeed = 5f;
     private readonly Vector2 MoveYBound = new Vector2(50, 500);
-    public CPlayControl(CPlayer player1)
+    public CPlayControl(CPlayer player)
     {
-        m_Player = player1;
+        m_Player = player;
         tk2dCamera cme = tk2dCamera.inst;
         Vector2 v0 = cme.TargetResolution;
         Vector2 v1 = cme.ScaledResolution;
@@ -23,7 +23,7 @@ public class CPlayControl
         MoveRegionBoundX = CGlobal.m_MoveRegionBoundX;
         RotateRegionStartX = CGlobal.m_RotateRegionStartX;
     }
-    static int count1 = 0;
+    static int m_TouchUpdateCount = 0;
     public void Update()
     {
         _ProcessSceneIOUpdate();
@@ -106,7 +106,7 @@ public class CPlayControl
         {
             bool moveDirty = false;
             bool rotateDirty = false;
-            count1++;
+            m_TouchUpdateCount++;
             foreach (Touch touch in Input.touches)
             {
                 // Each region takes at most one touch per frame; once both have one, the remaining

@@ -150,11 +150,11 @@ public class CScene
     {
     }
 
-    public void Update(CGameLevelCamera camera1, float playerspeed)
+    public void Update(CGameLevelCamera camera, float playerspeed)
     {
         foreach (CScroll item in m_ScrollList)
 		{
-            item.Update(camera1, playerspeed);
+            item.Update(camera, playerspeed);
 		}
         if(m_ExitBlink != null)
         {
@@ -354,14 +354,14 @@ public class CScene
             }
         }
     }
-    private void _SetSpriteBatcherColor(tk2dStaticSpriteBatcher obj, Color color1)
+    private void _SetSpriteBatcherColor(tk2dStaticSpriteBatcher obj, Color color)
     {
         bool bModified = false;
         // Rebuilds the batch only when it has sprites, since changing a batched sprite's colour
         // has no effect until Build runs.
         foreach (tk2dBatchedSprite item in obj.batchedSprites)
         {
-            item.color = color1;
+            item.color = color;
             bModified = true;
         }
         if (bModified)
@@ -403,13 +403,13 @@ public class CScene
             m_RemainingTime -= Time.deltaTime;
             if(m_RemainingTime <= 0)
             {
-                Color color1 = new Color(1, 1, 1, m_DstValue);
+                Color color = new Color(1, 1, 1, m_DstValue);
                 // Near and medium are faded with their next copies, so both halves of a scrolling
                 // layer match.
-                _SetSpriteBatcherColor(m_Near, color1);
-                _SetSpriteBatcherColor(m_Medium, color1);
-                _SetSpriteBatcherColor(m_NearNext, color1);
-                _SetSpriteBatcherColor(m_MediumNext, color1);
+                _SetSpriteBatcherColor(m_Near, color);
+                _SetSpriteBatcherColor(m_Medium, color);
+                _SetSpriteBatcherColor(m_NearNext, color);
+                _SetSpriteBatcherColor(m_MediumNext, color);
                 m_bStart =  false;
             }
             else
@@ -417,11 +417,11 @@ public class CScene
                 // Linear interpolation. For example, with src 0, dst 1 and sec 2, after 0.5 s the
                 // alpha is 0.25. A sec of 0 or below makes the first frame jump straight to dst.
                 float v = m_SrcValue + (m_TotalTime - m_RemainingTime) * (m_DstValue - m_SrcValue) / m_TotalTime;
-                Color color1 = new Color(1, 1, 1, v);
-                _SetSpriteBatcherColor(m_Near, color1);
-                _SetSpriteBatcherColor(m_Medium, color1);
-                _SetSpriteBatcherColor(m_NearNext, color1);
-                _SetSpriteBatcherColor(m_MediumNext, color1);
+                Color color = new Color(1, 1, 1, v);
+                _SetSpriteBatcherColor(m_Near, color);
+                _SetSpriteBatcherColor(m_Medium, color);
+                _SetSpriteBatcherColor(m_NearNext, color);
+                _SetSpriteBatcherColor(m_MediumNext, color);
             }
         }
     }
@@ -429,11 +429,11 @@ public class CScene
     {
         if(m_bStart)
         {
-            Color color1 = new Color(1, 1, 1, m_DstValue);
-            _SetSpriteBatcherColor(m_Near, color1);
-            _SetSpriteBatcherColor(m_Medium, color1);
-            _SetSpriteBatcherColor(m_NearNext, color1);
-            _SetSpriteBatcherColor(m_MediumNext, color1);
+            Color color = new Color(1, 1, 1, m_DstValue);
+            _SetSpriteBatcherColor(m_Near, color);
+            _SetSpriteBatcherColor(m_Medium, color);
+            _SetSpriteBatcherColor(m_NearNext, color);
+            _SetSpriteBatcherColor(m_MediumNext, color);
             m_bStart =  false;
         }
     }

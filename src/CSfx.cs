@@ -138,7 +138,7 @@ public class CSfx
         }
     }
 
-    public GameObject gameobject1
+    public GameObject gameobject
     {
         get { return m_RootGameObject; }
     }

@@ -8,9 +8,9 @@ public class CSpawnSystem
         return m_State == eState.End;
     }
 
-    public void Init(GameLevel level1, CMonsterSystem mobsystem, float delaytime)
+    public void Init(GameLevel level, CMonsterSystem mobsystem, float delaytime)
     {
-        m_SpawnInfo = level1.m_SpawnInfo;
+        m_SpawnInfo = level.m_SpawnInfo;
         m_MobSystem = mobsystem;
         m_Query = new CRandomQuery();
         m_Query.Init(m_SpawnInfo.m_RandomMob);

@@ -16,7 +16,7 @@ public class CTimeQuery : MonoBehaviour
     }
 
     const string TimeApiURL = "http://www.timeapi.org:80/utc/now";
-    const string JasonTimeURL = "http://json-time.appspot.com/time.json";
+    const string JsonTimeURL = "http://json-time.appspot.com/time.json";
 
     private WWW m_QueryWWW;
     private bool m_Quering = false;
@@ -54,20 +54,20 @@ public class CTimeQuery : MonoBehaviour
         }
         else if (QueryType == eQueryType.JsonTime)
         {
-            m_QueryWWW = new WWW(JasonTimeURL);
+            m_QueryWWW = new WWW(JsonTimeURL);
             yield return m_QueryWWW;
 
             if (m_QueryWWW.error == null)
             {
                 string queryString = m_QueryWWW.text;
 
-                Hashtable table1 = (Hashtable)MiniJSON.jsonDecode(queryString);
-                if (table1 != null && table1.ContainsKey("datetime"))
+                Hashtable table = (Hashtable)MiniJSON.jsonDecode(queryString);
+                if (table != null && table.ContainsKey("datetime"))
                 {
-                    result = (string)table1["datetime"];
+                    result = (string)table["datetime"];
                 }
                 else
-                    Debug.LogWarning("CTimeQuery JasonTime query field datetime is invalid!!!");
+                    Debug.LogWarning("CTimeQuery JsonTime query field datetime is invalid!!!");
             }
         }
         else

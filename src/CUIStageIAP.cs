@@ -140,10 +140,10 @@ public class CUIStageIAP : CUIStage
 	}
 	
 	/// <summary>
-	/// Destroys the old items and rebuilds the grid from list1 in key order, then scrolls the panel
+	/// Destroys the old items and rebuilds the grid from list in key order, then scrolls the panel
 	/// to x.
 	/// </summary>
-	void SetupPage( SortedDictionary<int , ShopItem> list1 , float x)
+	void SetupPage( SortedDictionary<int , ShopItem> list , float x)
 	{
 		foreach( IAPItemComponent iap in m_IAPItems )
 		{
@@ -156,7 +156,7 @@ public class CUIStageIAP : CUIStage
 		m_IAPItems.Clear();
 		
 		
-		foreach( KeyValuePair<int, ShopItem> kv in list1 )
+		foreach( KeyValuePair<int, ShopItem> kv in list )
 		{
 			GameObject obj = CUIStage.LoadPrefab( m_Comp.m_Grid.gameObject , string.Empty , "IAPItemObj" );
 			IAPItemComponent itemcomp = obj.GetComponent<IAPItemComponent>();

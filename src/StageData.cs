@@ -6,10 +6,10 @@ public class StageData
 	private CGameApp.Stage m_Stage;
 	private CUIArgument m_Argument;
 
-	public StageData( CGameApp.Stage stage1,  CUIArgument argu1 )
+	public StageData( CGameApp.Stage stage,  CUIArgument argu )
 	{
-		m_Stage = stage1;
-		m_Argument = argu1;
+		m_Stage = stage;
+		m_Argument = argu;
 	}
 
 	public CGameApp.Stage stage
