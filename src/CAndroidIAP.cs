@@ -63,8 +63,7 @@ public class CAndroidIAP : CIAPBase {
 
 	private void _OnPurchaseSucceeded(GooglePurchase purchase) {
 		Debug.Log(string.Format("_OnPurchaseSucceeded {0}", purchase.ToString()));
-		CIAPSellUnit unit = null;
-		unit = CGlobal.SellList.GetByIAPName(purchase.productId);
+		CIAPSellUnit unit = CGlobal.SellList.GetByIAPName(purchase.productId);
 		if (unit != null) {
 			if (unit.Valid) {
 				m_OnBuySucceed(unit, false);

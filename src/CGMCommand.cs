@@ -161,7 +161,7 @@ public class CGMCommand
 	{
 		if( args.Length > 0 )
 		{
-			((CSaveFile)CGameApp.App.gameinfo).Save( args[0] );
+			CGameApp.App.gameinfo.Save( args[0] );
 			return String.Format("save {0} ok", args[0] );
 		}
 		return "save [filename]";
@@ -171,7 +171,7 @@ public class CGMCommand
 	{
 		if( args.Length > 0 )
 		{
-			bool ret = ((CSaveFile)CGameApp.App.gameinfo).Load( args[0] );
+			bool ret = CGameApp.App.gameinfo.Load( args[0] );
 			if( ret )
 				return String.Format("load {0} ok", args[0] );
 			else

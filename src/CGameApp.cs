@@ -239,7 +239,7 @@ public class CGameApp : MonoBehaviour
 		// A scene without an object named FPS simply has no frame counter.
 		if (m_FPS != null) {
 			GUIText fpsText = m_FPS.GetComponent<GUIText>();
-			fpsText.pixelOffset = new Vector2((float)Screen.width, (float)Screen.height*0.5f);
+			fpsText.pixelOffset = new Vector2(Screen.width, Screen.height*0.5f);
 			HUDFPS fps = m_FPS.AddComponent<HUDFPS>();
 			fps.updateInterval = 2;
 			m_FPS.SetActive(false);
@@ -753,7 +753,6 @@ public class CGameApp : MonoBehaviour
 	}
 
 	private void _OnBuyCancel(CIAPSellUnit unit) {
-		CGameInfo info = CGameApp.App.gameinfo;
 		string text =  string.Format(CGlobal.GetStringValue("cancel_purchase"), unit.Name);
 		
 		CDialogSet set = new CDialogSet(CDialogSet.eType.OK);

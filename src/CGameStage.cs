@@ -478,7 +478,6 @@ class CGameStage : MonoBehaviour
         // guides.
         float maxY = 565.0f;
         float minY = 95.0f;
-        tk2dCamera cam = CUniverse.Inst.Camera.tk2dCamera;
         Gizmos.DrawLine(new Vector3(0.0f, maxY, 1.0f), new Vector3(960f, maxY, 1.0f));
         Gizmos.DrawLine(new Vector3(0.0f, minY, 1.0f), new Vector3(960f, minY, 1.0f));
     }

@@ -288,8 +288,7 @@ public class CGlobal
         // Zero is passed as the second argument to CTable.Load. The wave table passes the same
         // value.
         int scale = 0;
-        string path = string.Empty;
-        path = string.Format("Table/StringTable_{0}", sLangType);
+        string path = string.Format("Table/StringTable_{0}", sLangType);
         if(m_StringTable.Load(path, scale) == false)
         {
             Debug.LogError(string.Format("fail to load the string table {0}", path));

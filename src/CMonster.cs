@@ -124,11 +124,11 @@ public class CMonster : CCharacter
         int nRandom = Random.Range(0, 100);
         if (nRandom < 50)
         {
-            bool bPlay = m_Anima.Play("jump");
+            m_Anima.Play("jump");
         }
         else
         {
-            bool bPlay = m_Anima.Play("jump_roll");
+            m_Anima.Play("jump_roll");
         }
     }
     public void PauseAnimation(bool bValue)
@@ -391,8 +391,7 @@ public class CMonster : CCharacter
             {
                 m_HurtSfx = PlaySfx(m_HurtSfx, hitsfx, transform.position.x, transform.position.y + m_SfxYOffset * Scale, 0, true, false);
                 CSfx cSfx = GetSfx(m_HurtSfx);
-                GameObject sfxParent = null;
-                sfxParent = GameObject.Find("GameApp/Sfx");
+                GameObject sfxParent = GameObject.Find("GameApp/Sfx");
                 // Reparented so the reused hurt effect does not follow or scale with the monster's
                 // transform.
                 if (sfxParent != null) { cSfx.transform.parent = sfxParent.transform; }

@@ -65,8 +65,7 @@ public class CMonsterSystem
     }
     public void _Spawn(int TypeID, int RowNum, eSpawnType SpawnType, float XOffset, float YPos)
     {
-        int oid = 0;
-        oid = Spawn(TypeID, RowNum, true);
+        int oid = Spawn(TypeID, RowNum, true);
         if (oid <= 0)
         {
             return;

@@ -32,8 +32,7 @@ public class CPlayControl
         if (Application.platform != RuntimePlatform.IPhonePlayer && Application.platform != RuntimePlatform.Android)
         {
             _ProcessKeyboardUpdate();
-            bool flag = Input.GetMouseButton(0);
-            if (flag)
+            if (Input.GetMouseButton(0))
             {
                 Vector3 mousePos = Input.mousePosition;
                 int result_index = -1;
@@ -124,7 +123,7 @@ public class CPlayControl
                 {
                     var touchPosition = (Vector3)touch.position;
                     MouseStatus status = _TouchPhase2MouseStatus(touch.phase);
-                    float scale_x = touchPosition.x * (float)m_Screen2tk2dCameraScaleX;
+                    float scale_x = touchPosition.x * m_Screen2tk2dCameraScaleX;
                     // Touches between MoveRegionBoundX and RotateRegionStartX fall in neither
                     // region and are ignored.
                     if (scale_x <= MoveRegionBoundX)
@@ -193,7 +192,7 @@ public class CPlayControl
         Vector3 mousePos = Input.mousePosition;
         // The Input.mousePosition read here is used in place of the posx and posy arguments; both
         // agree for the callers shown.
-        float scale_x = mousePos.x * (float)m_Screen2tk2dCameraScaleX;
+        float scale_x = mousePos.x * m_Screen2tk2dCameraScaleX;
         if (scale_x <= MoveRegionBoundX)
         {
             if (  _HandleMoveRegion(mousePos.x, mousePos.y, status) )
@@ -203,7 +202,7 @@ public class CPlayControl
         }
         else 
         {
-            scale_x = mousePos.x * (float)m_Screen2tk2dCameraScaleX;
+            scale_x = mousePos.x * m_Screen2tk2dCameraScaleX;
             if (scale_x >= RotateRegionStartX)
             {
                 if (_HandleDirectionRegion(mousePos.x, mousePos.y, status))

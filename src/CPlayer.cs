@@ -386,9 +386,7 @@ public class CPlayer:CCharacter
         float x=m_WeaponObj.transform.position.x+offset_vec.x;
         float y=m_WeaponObj.transform.position.y+height+offset_vec.y;
         
-        Vector2 dir=new Vector2(m_WeaponTarget.x-m_WeaponObj.transform.position.x,m_WeaponTarget.y-m_WeaponObj.transform.position.y);
-        
-        int fi_id=fi.Init("Bullet/SA_Bullet",Attr.CWeaponStage.m_BulletName,x,y,offset_vec,movespeed);
+        fi.Init("Bullet/SA_Bullet",Attr.CWeaponStage.m_BulletName,x,y,offset_vec,movespeed);
         fi.OwnerType=CFight.eFightObjType.PC;
         fi.RotateSpeed=rotatespeed;
         CGameStage.Inst.InsertFlyItem(fi);
@@ -399,7 +397,6 @@ public class CPlayer:CCharacter
     public int ExecuteAttackCount(CFight.eAttackType type,Vector2 pos,Vector2 ext)
     {
         int attack_count=0;
-        int attack_type=(int)type;
         CDamageUnit du=null;
         bool center_hit=false;
         // The first monster whose box overlaps the attack box decides the mode: a single hit, or

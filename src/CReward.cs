@@ -84,7 +84,7 @@ public class CReward
         if (m_GameObject == null)
         {
             m_GameObject = new GameObject(sName);
-            m_Data       = (tk2dAnimatedSprite)m_GameObject.AddComponent<tk2dAnimatedSprite>();
+            m_Data       = m_GameObject.AddComponent<tk2dAnimatedSprite>();
             m_GameObject.AddComponent<ItemComponent>();
         }
 
@@ -125,8 +125,7 @@ public class CReward
         // Spawns 9 units below the given y.
         y -= offsetY;
         
-        int iRet         = -999;
-        iRet = _Create(sFullpath, sName, linenum, x, y);
+        int iRet = _Create(sFullpath, sName, linenum, x, y);
         try
         {
             // Any exception from Play, such as an unknown clip name, is logged and swallowed, so
@@ -141,7 +140,7 @@ public class CReward
         m_Type       = rewardtype;
         m_TypeArgu1  = typeargu1;
         m_TypeArgu2  = typeargu2;
-        m_LineNum   = (int)linenum;
+        m_LineNum   = linenum;
 
         return iRet;
     }

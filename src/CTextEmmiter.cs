@@ -39,7 +39,6 @@ public class CTextEmmiter
 
     public void Create(Vector3 initPos, string hurtNum, Color textColor)
     {
-        bool createSuccess = false;
         CFlyText fText = null;
         if (m_Collection.Count > 0)
         {

@@ -233,7 +233,6 @@ public class CTweenDropY : CTween
 				// rate.
 				float amount = m_V*Time.deltaTime + 0.5f*m_G*Time.deltaTime*Time.deltaTime;
 				m_V = m_V + (m_G)*Time.deltaTime;
-				float amount2 = m_SrcValue + (m_TotalTime - m_RemainingTime) * (m_DestValue - m_SrcValue) / m_TotalTime;
 				m_Target.Translate(0, amount, 0);
 			}
 		}

@@ -309,9 +309,6 @@ public abstract class CUIStage
     {
         if (_Hud != null)
         {
-            GameObject tar = GameObject.Find("NGUICamera");
-            Camera cam = tar.GetComponent<Camera>();
-
             UIAnchor[] anchors = _Hud.GetComponentsInChildren<UIAnchor>();
             foreach (UIAnchor anchor in anchors)
                     anchor.transform.localPosition = new Vector3(anchor.transform.localPosition.x, anchor.transform.localPosition.y, anchor.transform.localPosition.z + depth);
