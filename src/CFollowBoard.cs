@@ -95,8 +95,8 @@ public class CFollowBoard : CFollowBoardBase
         // ratio. At 1280x720 the width is 1137.8, so screen point (640,360) becomes (568.9,320).
         // The existing z is kept.
         var ratio = (float)Screen.width/Screen.height;
-        float xscale = 640.0f*ratio;
-        float yscale = 640;
+        float xscale = CGameUIBase.UIMaxHeight*ratio;
+        float yscale = CGameUIBase.UIMaxHeight;
         float offsetX = 0; 
         var pos3D = new Vector3(m_Follower.transform.position.x + offsetX, m_Follower.transform.position.y + m_OffsetY, m_Follower.transform.position.z);
         var pos2D = cam3D.WorldToScreenPoint(pos3D);

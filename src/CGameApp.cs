@@ -115,7 +115,7 @@ public class CGameApp : MonoBehaviour
 		// Five sources are added here so that Start can collect them with GetComponents and pass
 		// them to CBGMList. Source 0 loops because it carries the background music.
 		AudioSource[] sources = new AudioSource[5];
-		for (int i = 0; i < 5; ++i) {
+		for (int i = 0; i < sources.Length; ++i) {
 			sources[i] = gameObject.AddComponent<AudioSource>();
 			if (i == 0) {
 				//BGM

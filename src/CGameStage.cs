@@ -537,7 +537,7 @@ class CGameStage : MonoBehaviour
         // boxed float. A wrongly typed entry throws when unboxed.
         int TypeID = (int)parms[0];
         int RowNum = (int)parms[1];
-        CMonsterSystem.eSpawnType SpawnType = (CMonsterSystem.eSpawnType)(int)parms[2];
+        CMonsterSystem.eSpawnType SpawnType = (CMonsterSystem.eSpawnType)parms[2];
         float XOffset = (float)parms[3];
 
         float y = m_MonsterSystem._GetRandomYPos(RowNum);

@@ -319,7 +319,7 @@ public class CUIStageClear : CUIStage
 				// Width of the screen in UI units, taking 640 as the UI height; on a 1280x720
 				// screen this gives 1280*640/720 ≈ 1138. Starting the panel that far right slides
 				// it in from off screen.
-				float gameWidth = Screen.width * 640.0f / Screen.height;
+				float gameWidth = Screen.width * CGameUIBase.UIMaxHeight / Screen.height;
 				TweenPosition t = m_Comp.m_NextRewardPanel.GetComponent<TweenPosition>();
 				float endPosition = m_Comp.m_NextRewardPanel.transform.localPosition.x + gameWidth;
 				t.from = new Vector3(endPosition, m_Comp.m_NextRewardPanel.transform.localPosition.y, m_Comp.m_NextRewardPanel.transform.localPosition.z);
