@@ -788,8 +788,8 @@ public class CUIStageClear : CUIStage
 
 	/// <summary>
 	/// Callbacks for the save dialog opened by the state machine; they move the sequence on.
-	/// _OnSave1 and _OnCancelSave1 below belong to the dialog opened from the button and do not
-	/// touch the state sequence.
+	/// _OnButtonSave and _OnButtonCancelSave below belong to the dialog opened from the button and
+	/// do not touch the state sequence.
 	/// </summary>
 	private void _OnSave()
 	{
@@ -825,11 +825,11 @@ public class CUIStageClear : CUIStage
 	{
 		int totalDiamond = CGameStage.Inst.Info.LevelDiamond + CGameApp.App.gameinfo.IAPDiamond;
 		string detail = string.Format(CGlobal.GetStringValue("save_dialog_text"), CGlobal.GameInfoTable.ContinueDiamondCost);
-		CUIStageSaveDialogArgu argu = new CUIStageSaveDialogArgu(totalDiamond, detail, _OnSave1, _OnCancelSave1);
+		CUIStageSaveDialogArgu argu = new CUIStageSaveDialogArgu(totalDiamond, detail, _OnButtonSave, _OnButtonCancelSave);
 		CGameApp.App.SetStage(CGameApp.Stage.SAVEDIALOG, argu);
 	}
 
-	private void _OnSave1()
+	private void _OnButtonSave()
 	{
 		CGameStageInfo stageInfo = CGameStage.Inst.Info;
 		
@@ -844,7 +844,7 @@ public class CUIStageClear : CUIStage
 		}
 	}
 	
-	private void _OnCancelSave1()
+	private void _OnButtonCancelSave()
 	{
 		_SaveDialogLog(0, 0, 0);
 	}
